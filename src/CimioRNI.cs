@@ -1,0 +1,461 @@
+using System;
+using System.Collections.Generic;
+
+namespace BelneLia.CIMIO.API
+{
+    /// <summary>
+    /// Configures the four RNI processes: gateway, read, write and unsolicited, stored in Processes
+    /// at indexes 0 to 3 in that order. UpdateExecutableArgument and the service name helpers rely
+    /// on that order.
+    /// </summary>
+    public class CimioRNI : CimioServer
+    {
+        private RNIDebugLevel debugLevel;
+
+        public RNIDebugLevel DebugLevel
+        {
+            get
+            {
+                RNIDebugLevel efield = debugLevel;
+                return efield;
+            }
+            set
+            {
+                debugLevel = value;
+            }
+        }
+
+        private string rniNode;
+
+        public string RNINode
+        {
+            get
+            {
+                string efield = rniNode;
+                return efield;
+            }
+            set
+            {
+                rniNode = value;
+            }
+        }
+
+        private string rniUser;
+
+        public string RNIUser
+        {
+            get
+            {
+                string efield = rniUser;
+                return efield;
+            }
+            set
+            {
+                rniUser = value;
+            }
+        }
+
+        private string rniPassword;
+
+        public string RNIPassword
+        {
+            get
+            {
+                string efield = rniPassword;
+                return efield;
+            }
+            set
+            {
+                rniPassword = value;
+            }
+        }
+
+        private int rniTimeout;
+
+        public int RNITimeout
+        {
+            get
+            {
+                int efield = rniTimeout;
+                return efield;
+            }
+            set
+            {
+                rniTimeout = value;
+            }
+        }
+
+        private int rniUpdate1;
+
+        public int RNIUpdate1
+        {
+            get
+            {
+                int efield = rniUpdate1;
+                return efield;
+            }
+            set
+            {
+                rniUpdate1 = value;
+            }
+        }
+
+        private int rniUpdate2;
+
+        public int RNIUpdate2
+        {
+            get
+            {
+                int efield = rniUpdate2;
+                return efield;
+            }
+            set
+            {
+                rniUpdate2 = value;
+            }
+        }
+
+        private int rniUpdate3;
+
+        public int RNIUpdate3
+        {
+            get
+            {
+                int efield = rniUpdate3;
+                return efield;
+            }
+            set
+            {
+                rniUpdate3 = value;
+            }
+        }
+
+        private int rniUpdate4;
+
+        public int RNIUpdate4
+        {
+            get
+            {
+                int efield = rniUpdate4;
+                return efield;
+            }
+            set
+            {
+                rniUpdate4 = value;
+            }
+        }
+
+        private int useDDSRate;
+
+        public int UseDDSRate
+        {
+            get
+            {
+                int efield = useDDSRate;
+                return efield;
+            }
+            set
+            {
+                useDDSRate = value;
+            }
+        }
+
+        private int maxDDSTime;
+
+        public int MaxDDSTime
+        {
+            get
+            {
+                int efield = maxDDSTime;
+                return efield;
+            }
+            set
+            {
+                maxDDSTime = value;
+            }
+        }
+
+        private int maxCIMIOTime;
+
+        public int MaxCIMIOTime
+        {
+            get
+            {
+                int efield = maxCIMIOTime;
+                return efield;
+            }
+            set
+            {
+                maxCIMIOTime = value;
+            }
+        }
+
+        /// <summary>
+        /// Defaults: the node is this host, user and password are empty, the timeout is 60, all
+        /// four update rates are 1, and the -r, -t1 and -t2 options stay off the command line.
+        /// </summary>
+        public CimioRNI() : base()
+        {
+            DebugLevel = RNIDebugLevel.DEBUG_DEFAULT;
+            this.RNINode = CimioApi.GetHostName();
+            this.RNIUser = "";
+            this.RNIPassword = "";
+            this.RNITimeout = 60;
+            this.UseDDSRate = 0;
+            this.MaxDDSTime = 50;
+            this.MaxCIMIOTime = 50;
+            this.RNIUpdate1 = 1;
+            this.RNIUpdate2 = 1;
+            this.RNIUpdate3 = 1;
+            this.RNIUpdate4 = 1;
+        }
+
+        public override string GetInterfaceDescription()
+        {
+            string sResult = "CIM-IO for Fisher Rosemount RNI";
+            return sResult;
+        }
+
+        /// <summary>
+        /// Requires GenerateDefaultProcess to have filled Processes with four entries, or the
+        /// indexing below throws.
+        /// </summary>
+        public override void UpdateExecutableArgument()
+        {
+            string sArg, sArg1, sArg2;
+            string sFullArg = null;
+            sArg1 = null;
+            sArg2 = null;
+            sArg = null;
+
+            base.UpdateExecutableArgument();
+            sFullArg = "";
+
+            // The gateway gets only the debug level and its own service, for example "-d 2 -a
+            // SVC".
+            sFullArg = "-d " + Convert.ToString((int)(this.DebugLevel));
+            sFullArg = sFullArg + " -a " + this.DLGPService;
+            this.Processes[0].Argument = sFullArg;
+
+            sArg1 = "";
+
+            sArg1 = "-d " + Convert.ToString((int)(this.DebugLevel));
+            sArg1 = sArg1 + " -a " + CimioApi.GetHostName() + " " + this.Processes[1].Service + " ";
+            // An empty user or password adds no token to the line, so the positional fields that
+            // follow shift left. The count check in AnalysisArgument then fails to match.
+            sArg1 = sArg1 + this.RNINode + " " + this.RNIUser + " " + this.RNIPassword + " " + Convert.ToString(this.RNITimeout);
+            sArg1 = sArg1 + " " + Convert.ToString(this.RNIUpdate1) + " " + Convert.ToString(this.RNIUpdate2) + " ";
+            sArg1 = sArg1 + Convert.ToString(this.RNIUpdate3) + " " + Convert.ToString(this.RNIUpdate4);
+
+            // -r appears only when the rate is non-zero, and only for the read and unsolicited
+            // processes. The write process never receives it.
+            if (this.UseDDSRate != 0)
+                sArg1 = sArg1 + " -r " + Convert.ToString(this.UseDDSRate);
+
+            this.Processes[1].Argument = sArg1;
+
+            sArg2 = "";
+
+            sArg2 = "-d " + Convert.ToString((int)(this.DebugLevel));
+            sArg2 = sArg2 + " -a " + CimioApi.GetHostName() + " " + this.Processes[2].Service + " ";
+            sArg2 = sArg2 + this.RNINode + " " + this.RNIUser + " " + this.RNIPassword + " " + Convert.ToString(this.RNITimeout);
+            sArg2 = sArg2 + " " + Convert.ToString(this.RNIUpdate1) + " " + Convert.ToString(this.RNIUpdate2) + " ";
+            sArg2 = sArg2 + Convert.ToString(this.RNIUpdate3) + " " + Convert.ToString(this.RNIUpdate4);
+
+            this.Processes[2].Argument = sArg2;
+
+            sArg = "";
+
+            sArg = "-d " + Convert.ToString((int)(this.DebugLevel));
+            sArg = sArg + " -a " + CimioApi.GetHostName() + " " + this.Processes[3].Service + " ";
+            sArg = sArg + this.RNINode + " " + this.RNIUser + " " + this.RNIPassword + " " + Convert.ToString(this.RNITimeout);
+            sArg = sArg + " " + Convert.ToString(this.RNIUpdate1) + " " + Convert.ToString(this.RNIUpdate2) + " ";
+            sArg = sArg + Convert.ToString(this.RNIUpdate3) + " " + Convert.ToString(this.RNIUpdate4);
+
+            if (this.UseDDSRate != 0)
+                sArg = sArg + " -r " + Convert.ToString(this.UseDDSRate);
+
+            // 50 is the constructor default, so -t1 and -t2 are written only when they differ from
+            // it. A value of exactly 50 is never written and reads back as the default.
+            if (this.MaxDDSTime != 50)
+                sArg = sArg + " -t1 " + Convert.ToString(this.MaxDDSTime);
+
+            if (this.MaxCIMIOTime != 50)
+                sArg = sArg + " -t2 " + Convert.ToString(this.MaxCIMIOTime);
+
+            this.Processes[3].Argument = sArg;
+        }
+
+        protected override void GenerateDefaultProcess()
+        {
+            CimioProcess oUnsol, oWrite, oRead;
+            CimioProcess oDlgp = null;
+            oWrite = null;
+            oRead = null;
+            oUnsol = null;
+
+            this.Processes.Clear();
+
+            oDlgp = new CimioProcess();
+            oDlgp.Name = "CIMIO RNI DLGP";
+            oDlgp.Service = this.DLGPService;
+            oDlgp.Executable = "cimio_rni_dlgp.exe";
+            this.Processes.Add(oDlgp);
+
+            oRead = new CimioProcess();
+            oRead.Name = "CIMIO RNI READ DIOP";
+            oRead.Service = this.GetDIOPReadService();
+            oRead.Executable = "cimio_rni_diop_read.exe";
+            this.Processes.Add(oRead);
+
+            oWrite = new CimioProcess();
+            oWrite.Name = "CIMIO RNI WRITE DIOP";
+            oWrite.Service = this.GetDIOPWriteService();
+            oWrite.Executable = "cimio_rni_diop_write.exe";
+            this.Processes.Add(oWrite);
+
+            oUnsol = new CimioProcess();
+            oUnsol.Name = "CIMIO RNI UNSOL DIOP";
+            oUnsol.Service = this.GetDIOPUnsolService();
+            oUnsol.Executable = "cimio_rni_diop_unsol.exe";
+            this.Processes.Add(oUnsol);
+        }
+
+        /// <summary>
+        /// Rebuilds the settings from existing command lines. Processes are matched by executable
+        /// name rather than by index, and each setting is read from the process that carries it.
+        /// </summary>
+        protected override void AnalysisArgument()
+        {
+            int i;
+            List<string> oList = null;
+            string[] saKey;
+            string sArg, sArg1, sArg2, sArg3, sArg4;
+            string sArgument = null;
+            sArg = null;
+            string[] sa1 = null;
+            sArg4 = null;
+            sArg3 = null;
+            sArg2 = null;
+            sArg1 = null;
+
+            // Known option names for GetArgument, so the text of one option ends at the next one
+            // in this list.
+            oList = new List<string>();
+            oList.Add("-d");
+            oList.Add("-a");
+            oList.Add("-r");
+            oList.Add("-t1");
+            oList.Add("-t2");
+
+            for (i = 0; i < (this.Processes.Count); i++)
+            {
+                if (this.Processes[i].Executable.ToLower().Contains("cimio_rni_dlgp"))
+                {
+                    sArgument = base.GetArgument("-d", this.Processes[i].Argument, oList).Trim();
+
+                    if (sArgument.Length > 0)
+                        this.DebugLevel = (RNIDebugLevel)(Convert.ToInt32(sArgument));
+                }
+                else if (this.Processes[i].Executable.ToLower().Contains("cimio_rni_diop_read.exe"))
+                {
+                    sArg = base.GetArgument("-a", this.Processes[i].Argument, oList);
+
+                    // -a holds the host, the service and then eight positional values. Split on
+                    // spaces, that gives 10 tokens, so the node is at index 2 and the fourth
+                    // update rate at index 9.
+                    if (sArg.Length > 0)
+                    {
+                        saKey = new string[1];
+                        saKey[0] = " ";
+
+                        sa1 = sArg.Split(saKey, sArg.Length, StringSplitOptions.RemoveEmptyEntries);
+
+                        // Any other token count leaves node, user, password, timeout and rates at
+                        // their current values. This happens with an empty user or password, or
+                        // with a node containing a space.
+                        if (sa1.Length == 10)
+                        {
+                            this.RNINode = sa1[2];
+                            this.RNIUser = sa1[3];
+                            this.RNIPassword = sa1[4];
+                            this.RNITimeout = Convert.ToInt32(sa1[5]);
+                            this.RNIUpdate1 = Convert.ToInt32(sa1[6]);
+                            this.RNIUpdate2 = Convert.ToInt32(sa1[7]);
+                            this.RNIUpdate3 = Convert.ToInt32(sa1[8]);
+                            this.RNIUpdate4 = Convert.ToInt32(sa1[9]);
+                        }
+
+                        // -r is read only when -a was present. The unsolicited process is read
+                        // later in the loop, so its -r wins if both carry one.
+                        sArg1 = base.GetArgument("-r", this.Processes[i].Argument, oList).Trim();
+
+                        if (sArg1.Length > 0)
+                            this.UseDDSRate = Convert.ToInt32(sArg1);
+                    }
+                }
+                else if (this.Processes[i].Executable.ToLower().Contains("cimio_rni_diop_unsol.exe"))
+                {
+                    sArg2 = base.GetArgument("-r", this.Processes[i].Argument, oList).Trim();
+
+                    if (sArg2.Length > 0)
+                        this.UseDDSRate = Convert.ToInt32(sArg2);
+
+                    sArg3 = base.GetArgument("-t1", this.Processes[i].Argument, oList).Trim();
+
+                    if (sArg3.Length > 0)
+                        this.MaxDDSTime = Convert.ToInt32(sArg3);
+
+                    sArg4 = base.GetArgument("-t2", this.Processes[i].Argument, oList).Trim();
+
+                    if (sArg4.Length > 0)
+                        this.MaxCIMIOTime = Convert.ToInt32(sArg4);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Service names are cut to the last 11 characters before "READ", and to the last 10 before
+        /// "WRITE" or "UNSOL", so each result is at most 15 characters. For example, "ABCDEFGHIJKL"
+        /// gives "BCDEFGHIJKLREAD".
+        /// </summary>
+        private string GetDIOPReadService()
+        {
+            string sDLGPService = null;
+            sDLGPService = this.DLGPService;
+
+            if (sDLGPService.Length > 11)
+                sDLGPService = sDLGPService.Substring(sDLGPService.Length - 11);
+
+            sDLGPService = sDLGPService + "READ";
+            string efunResult = sDLGPService;
+            return efunResult;
+        }
+
+        private string GetDIOPWriteService()
+        {
+            string sDLGPService = null;
+            sDLGPService = this.DLGPService;
+
+            if (sDLGPService.Length > 10)
+                sDLGPService = sDLGPService.Substring(sDLGPService.Length - 10);
+
+            sDLGPService = sDLGPService + "WRITE";
+            string efunResult = sDLGPService;
+            return efunResult;
+        }
+
+        private string GetDIOPUnsolService()
+        {
+            string sDLGPService = null;
+            sDLGPService = this.DLGPService;
+
+            if (sDLGPService.Length > 10)
+                sDLGPService = sDLGPService.Substring(sDLGPService.Length - 10);
+
+            sDLGPService = sDLGPService + "UNSOL";
+            string efunResult = sDLGPService;
+            return efunResult;
+        }
+    }
+}
