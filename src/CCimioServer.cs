@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 public class OPCDAEnumrater : IDisposable
@@ -6,6 +7,22 @@ public class OPCDAEnumrater : IDisposable
     public OPCDAEnumrater()
     {
 
+    }
+
+    /// <summary>
+    /// The OPC DA servers that the node's OPC server enumerator lists
+    /// </summary>
+    public static List<string> GetOPCDAServers(string node)
+    {
+        return OpcServerEnumerator.DAServers.Get(node);
+    }
+
+    /// <summary>
+    /// The OPC HDA servers that the node's OPC server enumerator lists
+    /// </summary>
+    public static List<string> GetOPCHDAServers(string node)
+    {
+        return OpcServerEnumerator.HDAServers.Get(node);
     }
 
     private void Cleanup()

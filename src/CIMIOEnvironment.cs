@@ -17,7 +17,7 @@ namespace BelneLia.CIMIO.API
 	{
         ////////////////////////////////////////////////////////////////////////////////
         #region Constants
-        const string SECTION = "SOFTWARE\\BelneLia\\CIM-IO";
+        internal const string SECTION = "SOFTWARE\\BelneLia\\CIM-IO";
 		/// <summary>
 		/// Alias of SECTION: OpenSubKey is called with subKey and CreateSubKey with SECTION, so
 		/// both always name the same key path. Changing one without the other would make reads and
@@ -28,6 +28,38 @@ namespace BelneLia.CIMIO.API
 
 		#endregion
 		#region public static properties
+
+		#region CIMIOROOT
+		/// <summary>
+		/// CIMIOROOT is the root directory of the runtime, from the environment variable of that
+		/// name, ending in a directory separator so that CIMIOMGMT can add to it.
+		/// </summary>
+		public static string CIMIOROOT
+		{
+			get
+			{
+				string cimioRoot = Environment.GetEnvironmentVariable("CIMIOROOT");
+				if (cimioRoot != null && !cimioRoot.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
+				{
+					cimioRoot += System.IO.Path.DirectorySeparatorChar;
+				}
+				return cimioRoot;
+			}
+		}
+		#endregion
+
+		#region CIMIODEF
+		/// <summary>
+		/// CIMIODEF is the etc directory of the runtime, from the environment variable of that name.
+		/// </summary>
+		public static string CIMIODEF
+		{
+			get
+			{
+				return Environment.GetEnvironmentVariable("CIMIODEF");
+			}
+		}
+		#endregion
 
 		#region CIMIOETC
 		/// <summary>

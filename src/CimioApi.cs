@@ -425,9 +425,9 @@ namespace BelneLia.CIMIO.API
         /// <param name="device">logical device</param>
         public static void AddLogicalDevice(LogicalDevice device)
         {
-            // The base device uses the secondary historical service even for a redundant device;
-            // the _PRI and _SEC entries each get their own side.
-            AddDevice(device.Name, device.PrimaryNode, device.PrimaryService, device.SecondaryHistoricalService);
+            // The base device takes the primary side; the _PRI and _SEC entries each get their own
+            // side.
+            AddDevice(device.Name, device.PrimaryNode, device.PrimaryService, device.PrimaryHistoricalService);
             if (device.BeRedundant)
             {
                 // Redundant devices need two more entries whose names come from the base name with
@@ -637,9 +637,8 @@ namespace BelneLia.CIMIO.API
             CimioProcess process;
             int cnt;
             String[] delimiters = new string[] { ",", "\r\n" };
-            // The split stops at 30 pieces, and the last piece holds the rest of the text unsplit,
-            // so only up to three processes (17 + 3*4 = 29) can be read cleanly.
-            lines = content.Split(delimiters, 30, StringSplitOptions.None);
+            // Every field is split out, so any number of processes can be read.
+            lines = content.Split(delimiters, StringSplitOptions.None);
 
             // At least 17 fields are needed to reach the process count; fewer means the file is
             // rejected.

@@ -204,6 +204,9 @@ namespace BelneLia.CIMIO.API
             diopWriteList.Add("cimio_cimpdi_write");
             diopUnsolList.Add("cimio_cimpdi_unsol");
 
+            // DMCP
+            dlgpList.Add("cimio_dmcp_dlgp");
+
             // Order matters: names in one list are often substrings of names in another.
             // "cimio_pi_dlgp_hist" contains "cimio_pi_dlgp", so the historian list is checked
             // before the plain DLGP list. Otherwise every historian process would be classed as

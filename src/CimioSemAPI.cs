@@ -835,7 +835,7 @@ namespace BelneLia.CIMIO.API
 
                     prevArgs.Add("-noexs");
 
-                    prevArgs.Add("-nosec");
+                    prevArgs.Add("-nosc");
 
                     prevArgs.Add("-wd");
 

@@ -823,6 +823,9 @@ namespace BelneLia.CIMIO.API
             this.HistDLGPPort = s.HistDLGPPort;
             this.WdTag = s.WdTag;
             this.WdMaxTime = s.WdMaxTime;
+            this.m_enablePutsOperations = s.m_enablePutsOperations;
+            this.m_allowPutsToAllTags = s.m_allowPutsToAllTags;
+            this.m_allowPutsToSomeTags = s.m_allowPutsToSomeTags;
         }
 
         [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]

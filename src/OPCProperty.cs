@@ -710,7 +710,7 @@ namespace BelneLia.CIMIO.API
                         key.SetValue(subKey, value[index - 1].Server);
                         // The delay is stored as REG_SZ text because the getter casts it to string
                         // and checks its length before parsing.
-                        key.SetValue(serverSubKey, value[index - 1].DelaySeconds, RegistryValueKind.String);
+                        key.SetValue(serverSubKey, Convert.ToString(value[index - 1].DelaySeconds), RegistryValueKind.String);
                     }
                 }
             }
