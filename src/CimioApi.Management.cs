@@ -78,6 +78,7 @@ namespace BelneLia.CIMIO.API
             List<LogicalDevice> devices = null;
             string[] primary = null;
             string[] secondary = null;
+            string[] primarySide = null;
 
             entries = ReadDeviceEntries();
             devices = new List<LogicalDevice>();
@@ -90,17 +91,16 @@ namespace BelneLia.CIMIO.API
 
                 LogicalDevice device = new LogicalDevice();
                 device.Name = entry[0];
-                device.PrimaryNode = DeviceField(entry, 1);
-                device.PrimaryService = DeviceField(entry, 2);
-                device.PrimaryHistoricalService = DeviceField(entry, 3);
                 primary = FindDeviceEntry(entries, GetPrimaryDeviceName(device.Name));
                 secondary = FindDeviceEntry(entries, GetSecondaryDeviceName(device.Name));
-                if (primary != null && secondary != null)
+                device.BeRedundant = primary != null && secondary != null;
+                // A redundant device takes its primary side from its _PRI entry.
+                primarySide = device.BeRedundant ? primary : entry;
+                device.PrimaryNode = DeviceField(primarySide, 1);
+                device.PrimaryService = DeviceField(primarySide, 2);
+                device.PrimaryHistoricalService = DeviceField(primarySide, 3);
+                if (device.BeRedundant)
                 {
-                    device.BeRedundant = true;
-                    device.PrimaryNode = DeviceField(primary, 1);
-                    device.PrimaryService = DeviceField(primary, 2);
-                    device.PrimaryHistoricalService = DeviceField(primary, 3);
                     device.SecondaryNode = DeviceField(secondary, 1);
                     device.SecondaryService = DeviceField(secondary, 2);
                     device.SecondaryHistoricalService = DeviceField(secondary, 3);
