@@ -751,7 +751,7 @@ namespace BelneLia.CIMIO.API
 				RegistryKey mysftwaWrkey = null;
 				RegistryKey keyCIMConfig = null;
 				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey);
 				if(keyCIMConfig == null)
 				{
 					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
@@ -809,7 +809,7 @@ namespace BelneLia.CIMIO.API
 					RegistryKey mysftwaWrkey = null;
 					RegistryKey keyCIMConfig = null;
 					mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-					keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+					keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey);
 					// There is no null check on keyCIMConfig: this line relies on
 					// EnableSocketSecurity having just found, or created, the key and the value.
 					object levelObj = keyCIMConfig.GetValue("CIMIOSocketSecurityAllows");
@@ -847,11 +847,11 @@ namespace BelneLia.CIMIO.API
 				reg = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
 				// Unlike the other accessors, this one does not create the key: if the section is
 				// missing, subkey is null here.
-				subkey = reg.OpenSubKey(subKey, true);
+				subkey = reg.OpenSubKey(subKey);
 				string[] sList;
-				// Returns null when the list value is absent, and the cast expects a multi-string
-				// value.
-				sList = (string[]) subkey.GetValue("CIMIOSocketSecurityList",null);
+				// Returns null when the section or the list value is absent, and the cast expects a
+				// multi-string value.
+				sList = subkey == null ? null : (string[]) subkey.GetValue("CIMIOSocketSecurityList",null);
 				return sList;
 			}
 			set
@@ -860,6 +860,10 @@ namespace BelneLia.CIMIO.API
 				RegistryKey subkey;
 				reg = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
 				subkey = reg.OpenSubKey(subKey, true);
+				if(subkey == null)
+				{
+					subkey = reg.CreateSubKey(SECTION);
+				}
 				subkey.SetValue("CIMIOSocketSecurityList",value);
 			}
 		}
@@ -915,7 +919,7 @@ namespace BelneLia.CIMIO.API
 				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
 				// The excluded nodes live as value names in their own subkey. If that subkey is
 				// missing, the result is an empty array, never null.
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey + "\\ExcludedChecksumNodes", true);
+				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey + "\\ExcludedChecksumNodes");
 				if(keyCIMConfig != null)
 				{
 					nodesFound = keyCIMConfig.GetValueNames();
@@ -938,8 +942,10 @@ namespace BelneLia.CIMIO.API
 				string[] entryNames = null;
 				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
 				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey + "\\ExcludedChecksumNodes", true);
-				// The subkey is never created here, so if it is absent the whole assignment is
-				// silently dropped.
+				if(keyCIMConfig == null)
+				{
+					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION + "\\ExcludedChecksumNodes");
+				}
 				if(keyCIMConfig != null)
 				{
 					entryNames = keyCIMConfig.GetValueNames();

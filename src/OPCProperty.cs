@@ -28,7 +28,7 @@ namespace BelneLia.CIMIO.API
                 int retries;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
+                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
                 strValue = key.GetValue("ConnectRetries");
                 retries = Convert.ToInt32(strValue);
 
@@ -66,7 +66,7 @@ namespace BelneLia.CIMIO.API
                 strValue = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
+                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
                 strValue = key.GetValue("ConnectTimeout");
                 // An absent value falls back to 10 seconds. The default is not written back to the
                 // registry.
@@ -113,7 +113,7 @@ namespace BelneLia.CIMIO.API
                 strValue = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
+                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
                 // The cast expects a REG_SZ value.
                 strValue = (string)key.GetValue("DebugFlag");
                 // The match against "TRUE" ignores case, so "true" and "True" also enable the
@@ -172,7 +172,7 @@ namespace BelneLia.CIMIO.API
                 strValue = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
+                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
                 strValue = (string)key.GetValue("ForceUpdate");
                 // An absent value gives the default of 60 * 60 = 3600 seconds, which is one hour.
                 // Nothing is written back.
@@ -219,7 +219,7 @@ namespace BelneLia.CIMIO.API
                 strValue = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
+                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
                 strValue = (string)key.GetValue("IgnoreErrNoValidItems");
                 if ((strValue != null) && (string.Compare(strValue, "TRUE", true) == 0))
                 {
@@ -270,7 +270,7 @@ namespace BelneLia.CIMIO.API
                 strValue = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
+                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
                 strValue = (string)key.GetValue("OutputSuspectStatusValues");
                 if ((strValue != null) && (string.Compare(strValue, "TRUE", true) == 0))
                 {
@@ -319,7 +319,7 @@ namespace BelneLia.CIMIO.API
                 strValue = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
+                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
                 strValue = (string)key.GetValue("OutputBadStatusValues");
                 if ((strValue != null) && (string.Compare(strValue, "TRUE", true) == 0))
                 {
@@ -367,7 +367,7 @@ namespace BelneLia.CIMIO.API
                 strValue = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
+                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
                 strValue = (string)key.GetValue("SKIPPEDValuesHaveBadStatus");
                 if ((strValue != null) && (string.Compare(strValue, "TRUE", true) == 0))
                 {
@@ -415,7 +415,7 @@ namespace BelneLia.CIMIO.API
                 string strValue;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
+                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
                 strValue = (string)key.GetValue("TimeOrigin");
                 // When the value is missing, the getter also persists "System Time" through the
                 // setter. A plain read can therefore create the registry value, and later reads
@@ -452,7 +452,7 @@ namespace BelneLia.CIMIO.API
                 key = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
+                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
                 string strValue = (string)key.GetValue("Timezone");
                 return strValue;
             }
@@ -481,7 +481,7 @@ namespace BelneLia.CIMIO.API
                 strValue = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
+                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
                 strValue = (string)key.GetValue("UseInitialCacheRead");
                 if ((strValue != null) && (string.Compare(strValue, "TRUE", true) == 0))
                 {
@@ -528,7 +528,7 @@ namespace BelneLia.CIMIO.API
                 strValue = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
+                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
                 strValue = (string)key.GetValue("UseSyncWrites");
                 if ((strValue != null) && (string.Compare(strValue, "TRUE", true) == 0))
                 {
@@ -574,10 +574,10 @@ namespace BelneLia.CIMIO.API
                 key = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
+                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
                 // The unboxing cast requires the stored value to be a DWORD. A string value would
-                // not convert here.
-                int strValue = (int)key.GetValue("TimestampBias");
+                // not convert here; an absent value reads as 0.
+                int strValue = (int)key.GetValue("TimestampBias", 0);
                 return strValue;
             }
             set
@@ -624,7 +624,7 @@ namespace BelneLia.CIMIO.API
 
                 list = new List<DelayOPCServerSetting>();
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
+                key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
                 if (key != null)
                 {
                     // Only slots 1 through 7 are read.
@@ -743,7 +743,7 @@ namespace BelneLia.CIMIO.API
                 list = new List<OPCSmartDataType>();            
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-                registrykey = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface\Extensions", true);
+                registrykey = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface\Extensions");
                 if (registrykey != null)
                 {
                     subkeys = registrykey.GetSubKeyNames();
@@ -754,9 +754,13 @@ namespace BelneLia.CIMIO.API
                         if (subkey.Length > 0)
                         {
                             // The value read from Desc goes into Description, even though the
-                            // variable is called serverName.
-                            serverName = (string)Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\BelneLia\CIM-IO to OPC Interface\Extensions\" + subkey, "Desc", null);
-                            unit = (string)Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\BelneLia\CIM-IO to OPC Interface\Extensions\" + subkey, "EU", null);
+                            // variable is called serverName. Both are read through the same
+                            // 32-bit view as the subkey names.
+                            using (RegistryKey dataType = registrykey.OpenSubKey(subkey))
+                            {
+                                serverName = (string)dataType.GetValue("Desc");
+                                unit = (string)dataType.GetValue("EU");
+                            }
                             if ((serverName != null) && (unit != null))
                             {
                                 info = new OPCSmartDataType();
@@ -815,6 +819,7 @@ namespace BelneLia.CIMIO.API
                         subkey = key.CreateSubKey(value[index].Server);
                         subkey.SetValue("Desc", value[index].Description, RegistryValueKind.String);
                         subkey.SetValue("EU", value[index].Unit, RegistryValueKind.String);
+                        subkey.Close();
                     }
                 }                
             }

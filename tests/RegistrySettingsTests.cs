@@ -43,8 +43,6 @@ namespace BelneLia.CIMIO.API.Tests
         [Fact]
         public void ExcludedChecksumNodesAreReplacedAsAWhole()
         {
-            LocalMachine32.CreateSubKey(@"SOFTWARE\BelneLia\CIM-IO\ExcludedChecksumNodes");
-
             CIMIOEnvironment.CIMIOExcludedNodes = new[] { "NODE1", "NODE2" };
             Assert.Equal(new[] { "NODE1", "NODE2" }, CIMIOEnvironment.CIMIOExcludedNodes.OrderBy(n => n));
 
@@ -58,6 +56,7 @@ namespace BelneLia.CIMIO.API.Tests
             LocalMachine32.CreateSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
 
             Assert.Equal(10, OPCProperty.ConnectTimeout);
+            Assert.Equal(0, OPCProperty.TimestampBias);
             OPCProperty.ConnectTimeout = 20;
             OPCProperty.DebugFlag = true;
             OPCProperty.DelayOpcServers = new[] { new DelayOPCServerSetting { Server = "Vendor.OPC.1", DelaySeconds = 5 }, new DelayOPCServerSetting { Server = "Vendor.OPC.2", DelaySeconds = 9 } };
