@@ -57,8 +57,6 @@ namespace BelneLia.CIMIO.API
         /// </summary>
         public static void StartCIMIOManagerService(int timeout)
         {
-            // The service controller is not disposed here; each call opens a new handle to the
-            // AutoStartCIMIO service.
             ServiceController sc = null;
             sc = new ServiceController();
             sc.ServiceName = "AutoStartCIMIO";
@@ -81,6 +79,7 @@ namespace BelneLia.CIMIO.API
                     break;
                 }
             }
+            sc.Dispose();
         }
 
         /// <summary>
@@ -94,7 +93,9 @@ namespace BelneLia.CIMIO.API
             sc = new ServiceController();
             sc.ServiceName = "AutoStartCIMIO";
             sc.Refresh();
-            return (sc.Status == ServiceControllerStatus.Running);
+            bool running = (sc.Status == ServiceControllerStatus.Running);
+            sc.Dispose();
+            return running;
         }
 
         #region Server Management API

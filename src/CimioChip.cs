@@ -263,14 +263,13 @@ public class CimioChip : CimioServer
                 // Mirrors the writer: only a one-character value replaces the delimiter.
                 if (IOTagDelimiterArgument.Trim().Length == 1)
                     IOTagDelimiter = IOTagDelimiterArgument.Trim();
-                // These are plain substring tests on the whole argument text, so a switch letter
-                // appearing inside another value, such as a service name containing "-c", also
-                // sets the flag.
-                ModifyException = Processes[iProcessCount].Argument.Contains("-x");
-                DataGapFlag = Processes[iProcessCount].Argument.Contains("-g");
-                LoadBalancingFlag = Processes[iProcessCount].Argument.Contains("-l");
-                OutputToConsole = Processes[iProcessCount].Argument.Contains("-c");
-                ForkDIOPs = Processes[iProcessCount].Argument.Contains("-f");
+                // Each switch must stand as a word of its own, so a service name containing "-c"
+                // does not set the flag.
+                ModifyException = (" " + Processes[iProcessCount].Argument + " ").Contains(" -x ");
+                DataGapFlag = (" " + Processes[iProcessCount].Argument + " ").Contains(" -g ");
+                LoadBalancingFlag = (" " + Processes[iProcessCount].Argument + " ").Contains(" -l ");
+                OutputToConsole = (" " + Processes[iProcessCount].Argument + " ").Contains(" -c ");
+                ForkDIOPs = (" " + Processes[iProcessCount].Argument + " ").Contains(" -f ");
                 break;
             }
 

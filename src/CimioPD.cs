@@ -250,15 +250,18 @@ namespace BelneLia.CIMIO.API
             DataSourceConfig ret;			bool b_endpointNotFound = false;
             PropertyKey = null;
             oServers = GetADSAServers(node);
-            for (i = 0; i < oServers.Count; i++)
+            for (i = 0; i < oServers.Count && PropertyKey == null; i++)
             {
-                // This matches DSName against the server name, not against a data source name, and
-                // returns that server's first data source.
-                if ( String.Compare(DSName, oServers[i].Name, true) == 0)
+                // This matches DSName against the data source names, ignoring case, and returns
+                // the first data source that matches.
+                foreach (DataSourceConfig dataSource in oServers[i].DataSources)
                 {
-                    PropertyKey = oServers[i].DataSources[0];
-                    b_endpointNotFound = true;
-                    break;
+                    if ( String.Compare(DSName, dataSource.DSName, true) == 0)
+                    {
+                        PropertyKey = dataSource;
+                        b_endpointNotFound = true;
+                        break;
+                    }
                 }
             }
             ret = PropertyKey;			return ret;

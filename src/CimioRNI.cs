@@ -224,6 +224,10 @@ namespace BelneLia.CIMIO.API
         {
             string sArg, sArg1, sArg2;
             string sFullArg = null;
+            // An empty user or password is written as "", so the positional fields that follow
+            // keep their places.
+            string sUser = String.IsNullOrEmpty(this.RNIUser) ? "\"\"" : this.RNIUser;
+            string sPassword = String.IsNullOrEmpty(this.RNIPassword) ? "\"\"" : this.RNIPassword;
             sArg1 = null;
             sArg2 = null;
             sArg = null;
@@ -241,9 +245,7 @@ namespace BelneLia.CIMIO.API
 
             sArg1 = "-d " + Convert.ToString((int)(this.DebugLevel));
             sArg1 = sArg1 + " -a " + CimioApi.GetHostName() + " " + this.Processes[1].Service + " ";
-            // An empty user or password adds no token to the line, so the positional fields that
-            // follow shift left. The count check in AnalysisArgument then fails to match.
-            sArg1 = sArg1 + this.RNINode + " " + this.RNIUser + " " + this.RNIPassword + " " + Convert.ToString(this.RNITimeout);
+            sArg1 = sArg1 + this.RNINode + " " + sUser + " " + sPassword + " " + Convert.ToString(this.RNITimeout);
             sArg1 = sArg1 + " " + Convert.ToString(this.RNIUpdate1) + " " + Convert.ToString(this.RNIUpdate2) + " ";
             sArg1 = sArg1 + Convert.ToString(this.RNIUpdate3) + " " + Convert.ToString(this.RNIUpdate4);
 
@@ -258,7 +260,7 @@ namespace BelneLia.CIMIO.API
 
             sArg2 = "-d " + Convert.ToString((int)(this.DebugLevel));
             sArg2 = sArg2 + " -a " + CimioApi.GetHostName() + " " + this.Processes[2].Service + " ";
-            sArg2 = sArg2 + this.RNINode + " " + this.RNIUser + " " + this.RNIPassword + " " + Convert.ToString(this.RNITimeout);
+            sArg2 = sArg2 + this.RNINode + " " + sUser + " " + sPassword + " " + Convert.ToString(this.RNITimeout);
             sArg2 = sArg2 + " " + Convert.ToString(this.RNIUpdate1) + " " + Convert.ToString(this.RNIUpdate2) + " ";
             sArg2 = sArg2 + Convert.ToString(this.RNIUpdate3) + " " + Convert.ToString(this.RNIUpdate4);
 
@@ -268,7 +270,7 @@ namespace BelneLia.CIMIO.API
 
             sArg = "-d " + Convert.ToString((int)(this.DebugLevel));
             sArg = sArg + " -a " + CimioApi.GetHostName() + " " + this.Processes[3].Service + " ";
-            sArg = sArg + this.RNINode + " " + this.RNIUser + " " + this.RNIPassword + " " + Convert.ToString(this.RNITimeout);
+            sArg = sArg + this.RNINode + " " + sUser + " " + sPassword + " " + Convert.ToString(this.RNITimeout);
             sArg = sArg + " " + Convert.ToString(this.RNIUpdate1) + " " + Convert.ToString(this.RNIUpdate2) + " ";
             sArg = sArg + Convert.ToString(this.RNIUpdate3) + " " + Convert.ToString(this.RNIUpdate4);
 
@@ -372,13 +374,12 @@ namespace BelneLia.CIMIO.API
                         sa1 = sArg.Split(saKey, sArg.Length, StringSplitOptions.RemoveEmptyEntries);
 
                         // Any other token count leaves node, user, password, timeout and rates at
-                        // their current values. This happens with an empty user or password, or
-                        // with a node containing a space.
+                        // their current values. This happens with a node containing a space.
                         if (sa1.Length == 10)
                         {
                             this.RNINode = sa1[2];
-                            this.RNIUser = sa1[3];
-                            this.RNIPassword = sa1[4];
+                            this.RNIUser = sa1[3] == "\"\"" ? "" : sa1[3];
+                            this.RNIPassword = sa1[4] == "\"\"" ? "" : sa1[4];
                             this.RNITimeout = Convert.ToInt32(sa1[5]);
                             this.RNIUpdate1 = Convert.ToInt32(sa1[6]);
                             this.RNIUpdate2 = Convert.ToInt32(sa1[7]);

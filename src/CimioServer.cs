@@ -494,23 +494,21 @@ namespace BelneLia.CIMIO.API
                         }
 
                         //MaxTimeInQueue
-                        if (args[i].Trim().ToLower().Equals("-maxtimeinqueue"))
+                        // A flag with no numeric token after it is left to the invalid-parameter
+                        // message below.
+                        if (args[i].Trim().ToLower().Equals("-maxtimeinqueue") && i + 1 < args.Length && int.TryParse(args[i + 1].Trim(), out tempInt))
                         {
-                            // The value is read from the next token without a bounds check. A
-                            // trailing flag with no value throws IndexOutOfRange, and a
-                            // non-numeric value makes Convert.ToInt32 throw FormatException;
-                            // neither returns false.
                             i = i + 1;
-                            this.ST_MaxTimeInQueue = Convert.ToInt32(args[i].Trim());
+                            this.ST_MaxTimeInQueue = tempInt;
                             i = i + 1;
                             continue;
                         }
 
                         //MaxQueueFileSize
-                        if (args[i].Trim().ToLower().Equals("-maxqueuefilesize"))
+                        if (args[i].Trim().ToLower().Equals("-maxqueuefilesize") && i + 1 < args.Length && int.TryParse(args[i + 1].Trim(), out tempInt))
                         {
                             i = i + 1;
-                            this.ST_MaxQueueFileSize = Convert.ToInt32(args[i].Trim());
+                            this.ST_MaxQueueFileSize = tempInt;
                             i = i + 1;
                             continue;
                         }
@@ -586,10 +584,11 @@ namespace BelneLia.CIMIO.API
                         }
 
                         // MSGS
-                        if (args[i].Trim().ToUpper().Equals("MSGS"))
+                        if (args[i].Trim().ToUpper().Equals("MSGS") && i + 1 < args.Length)
                         {
-                            // As with the store flags, the MSGS value comes from the next token
-                            // unchecked and is stored as text without validation.
+                            // The MSGS value comes from the next token and is stored as text
+                            // without validation; a trailing MSGS is left to the invalid-parameter
+                            // message below.
                             i = i + 1;
                             this.FW_MSGS = args[i];
                             i = i + 1;
@@ -823,6 +822,13 @@ namespace BelneLia.CIMIO.API
             this.HistDLGPPort = s.HistDLGPPort;
             this.WdTag = s.WdTag;
             this.WdMaxTime = s.WdMaxTime;
+            this.WdTagDataType = s.WdTagDataType;
+            this.WdLastCheckTime = s.WdLastCheckTime;
+            this.WdLastCheckStatus = s.WdLastCheckStatus;
+            this.WdAlamLevel = s.WdAlamLevel;
+            this.WdValue = s.WdValue;
+            this.WdValueTimestamp = s.WdValueTimestamp;
+            this.WdValueStatus = s.WdValueStatus;
             this.m_enablePutsOperations = s.m_enablePutsOperations;
             this.m_allowPutsToAllTags = s.m_allowPutsToAllTags;
             this.m_allowPutsToSomeTags = s.m_allowPutsToSomeTags;
@@ -862,8 +868,7 @@ namespace BelneLia.CIMIO.API
 
             for ( int i = 0; i < @params.Count; i++)
             {
-                // Keywords are found case-insensitively, but argu below is found case-sensitively,
-                // so the two positions can refer to different occurrences.
+                // Keywords and argu below are both found case-insensitively.
                 indexes.Add(pureCMD.IndexOf(@params[i].ToLower()));
             }
 
@@ -875,7 +880,7 @@ namespace BelneLia.CIMIO.API
             indexes.Sort();
 
             int dstIndex    = commandline.Length;
-            int srcIndex    = commandline.IndexOf(argu);
+            int srcIndex    = pureCMD.IndexOf(argu.ToLower());
             
             for( int i = 0; i < indexes.Count; i++)
             {

@@ -48,7 +48,7 @@ namespace BelneLia.CIMIO.API.Tests
             Assert.Equal(new[] { "IP21", "SQL" }, sources.Select(s => s.Name));
             Assert.Equal(new[] { " (PLANT)", "plant-key" }, new[] { sources[0].DataSources[0].DSName, sources[0].DataSources[0].PropertyKey });
             Assert.Equal("SQL", CimioPD.GetADSAServerName("PDNODE", " (lab)"));
-            Assert.Equal("lab-key", CimioPD.GetADSAServerTypeandKeyProperty("PDNODE", "SQL").PropertyKey);
+            Assert.Equal("lab-key", CimioPD.GetADSAServerTypeandKeyProperty("PDNODE", " (lab)").PropertyKey);
             Assert.Empty(CimioPD.GetADSAServers("NOPDNODE"));
         }
     }

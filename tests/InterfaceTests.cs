@@ -108,6 +108,8 @@ namespace BelneLia.CIMIO.API.Tests
 
             CimioRNI rni = ReadBack(new CimioRNI { DLGPService = "RNI1", RNINode = "RNINODE", RNIUser = "user", RNIPassword = "pw", RNITimeout = 90, UseDDSRate = 2, MaxDDSTime = 40 });
             Assert.Equal(new object[] { "RNINODE", "user", "pw", 90, 2, 40 }, new object[] { rni.RNINode, rni.RNIUser, rni.RNIPassword, rni.RNITimeout, rni.UseDDSRate, rni.MaxDDSTime });
+            rni = ReadBack(new CimioRNI { DLGPService = "RNI1", RNINode = "RNINODE", RNITimeout = 90, RNIUpdate4 = 5 });
+            Assert.Equal(new object[] { "RNINODE", "", "", 90, 5 }, new object[] { rni.RNINode, rni.RNIUser, rni.RNIPassword, rni.RNITimeout, rni.RNIUpdate4 });
 
             CimioACG acg = ReadBack(new CimioACG { DLGPService = "ACG1", ACG10SHostName = "acghost", DebugLevel = 4, LogFileSize = 80 });
             Assert.Equal(new object[] { "acghost", 4, 80 }, new object[] { acg.ACG10SHostName, acg.DebugLevel, acg.LogFileSize });
