@@ -265,11 +265,12 @@ public class CimioChip : CimioServer
                     IOTagDelimiter = IOTagDelimiterArgument.Trim();
                 // Each switch must stand as a word of its own, so a service name containing "-c"
                 // does not set the flag.
-                ModifyException = (" " + Processes[iProcessCount].Argument + " ").Contains(" -x ");
-                DataGapFlag = (" " + Processes[iProcessCount].Argument + " ").Contains(" -g ");
-                LoadBalancingFlag = (" " + Processes[iProcessCount].Argument + " ").Contains(" -l ");
-                OutputToConsole = (" " + Processes[iProcessCount].Argument + " ").Contains(" -c ");
-                ForkDIOPs = (" " + Processes[iProcessCount].Argument + " ").Contains(" -f ");
+                string paddedArgument = " " + Processes[iProcessCount].Argument + " ";
+                ModifyException = paddedArgument.Contains(" -x ");
+                DataGapFlag = paddedArgument.Contains(" -g ");
+                LoadBalancingFlag = paddedArgument.Contains(" -l ");
+                OutputToConsole = paddedArgument.Contains(" -c ");
+                ForkDIOPs = paddedArgument.Contains(" -f ");
                 break;
             }
 
