@@ -224,7 +224,7 @@ public class CimioChip : CimioServer
                 {
                     Timeout = Convert.ToInt32(TimeoutArgument);
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                 }
 
@@ -232,7 +232,7 @@ public class CimioChip : CimioServer
                 {
                     DebugLevel = Convert.ToInt32(DebugLevelArgument);
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                 }
 
@@ -240,7 +240,7 @@ public class CimioChip : CimioServer
                 {
                     UnitNumber = Convert.ToInt32(UnitNumberArgument);
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                 }
 
@@ -248,7 +248,7 @@ public class CimioChip : CimioServer
                 {
                     UserID = Convert.ToInt32(UserIDArgument);
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                 }
 
@@ -256,7 +256,7 @@ public class CimioChip : CimioServer
                 {
                     NumberOfLists = Convert.ToInt32(NumberOfListsArgument);
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                 }
 

@@ -245,10 +245,6 @@ namespace BelneLia.CIMIO.API
             int i;
             List<ADSAServer> oServers = null;
             DataSourceConfig PropertyKey = null;
-            oServers = null;
-            PropertyKey = null;
-            DataSourceConfig ret;			bool b_endpointNotFound = false;
-            PropertyKey = null;
             oServers = GetADSAServers(node);
             for (i = 0; i < oServers.Count && PropertyKey == null; i++)
             {
@@ -259,12 +255,11 @@ namespace BelneLia.CIMIO.API
                     if ( String.Compare(DSName, dataSource.DSName, true) == 0)
                     {
                         PropertyKey = dataSource;
-                        b_endpointNotFound = true;
                         break;
                     }
                 }
             }
-            ret = PropertyKey;			return ret;
+            return PropertyKey;
 
         }
 

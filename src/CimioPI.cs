@@ -13,10 +13,8 @@ namespace BelneLia.CIMIO.API
 	    public override void UpdateExecutableArgument()
 	    {
 		    int i;
-		    string argument = null;
 
 		    base.UpdateExecutableArgument();
-		    argument = "";
 
 		    for (i = 0;i < this.Processes.Count;i++)
 		    {

@@ -349,7 +349,7 @@ namespace BelneLia.CIMIO.API
                 {
                     oldVal = "FALSE";
                 }
-                key.SetValue("OutputBadStatusValues", (object)oldVal);
+                key.SetValue("OutputBadStatusValues", oldVal);
             }
 
         }
@@ -728,7 +728,6 @@ namespace BelneLia.CIMIO.API
                 RegistryKey registrykey;
                 string[] subkeys;
                 List<OPCSmartDataType> list;
-                string serverName;
                 string desc;
                 string unit;
                 RegistryKey baseKey = null;
@@ -736,7 +735,6 @@ namespace BelneLia.CIMIO.API
 
                 registrykey = null;
                 subkeys = null;
-                serverName = null;
                 desc = null;
                 unit = null;
 
@@ -753,19 +751,18 @@ namespace BelneLia.CIMIO.API
                         // result. An empty string still counts as present.
                         if (subkey.Length > 0)
                         {
-                            // The value read from Desc goes into Description, even though the
-                            // variable is called serverName. Both are read through the same
-                            // 32-bit view as the subkey names.
+                            // Desc and EU are read through the same 32-bit view as the
+                            // subkey names.
                             using (RegistryKey dataType = registrykey.OpenSubKey(subkey))
                             {
-                                serverName = (string)dataType.GetValue("Desc");
+                                desc = (string)dataType.GetValue("Desc");
                                 unit = (string)dataType.GetValue("EU");
                             }
-                            if ((serverName != null) && (unit != null))
+                            if ((desc != null) && (unit != null))
                             {
                                 info = new OPCSmartDataType();
                                 info.Server = subkey;
-                                info.Description = serverName;
+                                info.Description = desc;
                                 info.Unit = unit;
                                 list.Add(info);
                             }
