@@ -155,8 +155,7 @@ namespace BelneLia.CIMIO.API
         /// <returns>interface description</returns>
         public override string GetInterfaceDescription()
         {
-            string desp = "CIM-IO for Yokogawa ACG10S";
-            return desp;
+            return "CIM-IO for Yokogawa ACG10S";
         }
 
 

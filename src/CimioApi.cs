@@ -197,9 +197,7 @@ namespace BelneLia.CIMIO.API
         /// <returns>list of OPC DA servers</returns>
         public static List<string> GetOPCDAServer(string node)
         {
-            List<string> opcServers = OPCDAEnumrater.GetOPCDAServers(node);
-
-            return opcServers;
+            return OPCDAEnumrater.GetOPCDAServers(node);
         }
 
         /// <summary>
@@ -209,9 +207,7 @@ namespace BelneLia.CIMIO.API
         /// <returns>list of OPC HDA servers</returns>
         public static List<string> GetOPCHDAServer(string node)
         {
-            List<string> opcServers = OPCDAEnumrater.GetOPCHDAServers(node);
-
-            return opcServers;
+            return OPCDAEnumrater.GetOPCHDAServers(node);
         }
 
         /// <summary>

@@ -173,8 +173,7 @@ public class CimioChip : CimioServer
 
     public override string GetInterfaceDescription()
     {
-        string Description = "CIM-IO for FCH";
-        return Description;
+        return "CIM-IO for FCH";
     }
 
     /// <summary>

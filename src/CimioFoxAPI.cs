@@ -12,8 +12,7 @@ public class CimioFoxAPI : CimioServer
 
     public override string GetInterfaceDescription()
     {
-        string Description = "CIM-IO for Foxboro FoxAPI";
-        return Description;
+        return "CIM-IO for Foxboro FoxAPI";
     }
 
     protected override void GenerateDefaultProcess()
@@ -52,19 +51,16 @@ public class CimioFoxAPI : CimioServer
     /// </summary>
     private string GetDIOPReadService()
     {
-        string rt = "CIMIOFOXIAREAD";
-        return rt;
+        return "CIMIOFOXIAREAD";
     }
 
     private string GetDIOPWriteService()
     {
-        string rt = "CIMIOFOXIAWRITE";
-        return rt;
+        return "CIMIOFOXIAWRITE";
     }
 
     private string GetDIOPUnsolService()
     {
-        string rt = "CIMIOFOXIASUNS";
-        return rt;
+        return "CIMIOFOXIASUNS";
     }
 }

@@ -8,8 +8,7 @@ public class CimioIODMCP : CimioServer
 
     public override string GetInterfaceDescription()
     {
-        string Description = "CIMIO to Aspen DMCplus";
-        return Description;
+        return "CIMIO to Aspen DMCplus";
     }
 
     protected override void GenerateDefaultProcess()

@@ -79,8 +79,7 @@ public class CimioODX : CimioServer
 
     public override string GetInterfaceDescription()
     {
-        string Description = "CIMIO for Measurex ODX Interface";
-        return Description;
+        return "CIMIO for Measurex ODX Interface";
     }
 
     protected override void GenerateDefaultProcess()

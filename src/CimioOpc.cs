@@ -165,8 +165,7 @@ public class CimioOpc : CimioServer
 
     public override string GetInterfaceDescription()
     {
-        string Description = "CIMIO for OPC interface";
-        return Description;
+        return "CIMIO for OPC interface";
     }
 
     protected override void GenerateDefaultProcess()

@@ -132,8 +132,7 @@ namespace BelneLia.CIMIO.API
 
         public override string GetInterfaceDescription()
         {
-            string description = "CIMIO for OPCUA interface";
-            return description;
+            return "CIMIO for OPCUA interface";
         }
 
 

@@ -72,8 +72,7 @@ namespace BelneLia.CIMIO.API
 
 	    public override string GetInterfaceDescription()
 	    {
-		    string description = "CIM-IO for ProcessData";
-		    return description;
+		    return "CIM-IO for ProcessData";
 	    }
 
         #region Public Properties
@@ -137,9 +136,7 @@ namespace BelneLia.CIMIO.API
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool SupportHistoryDLGP()
         {
-            bool support = false;
-
-            return support;
+            return false;
 
         }
 

@@ -36,8 +36,7 @@ namespace BelneLia.CIMIO.API
 
 	    public override string GetInterfaceDescription()
 	    {
-		    string description = "CIM-IO for PI";
-		    return description;
+		    return "CIM-IO for PI";
 	    }
 
 
@@ -47,9 +46,7 @@ namespace BelneLia.CIMIO.API
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool SupportHistoryDLGP()
         {
-            bool support = true;
-
-            return support;
+            return true;
 
         }
 

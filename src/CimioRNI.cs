@@ -16,8 +16,7 @@ namespace BelneLia.CIMIO.API
         {
             get
             {
-                RNIDebugLevel efield = debugLevel;
-                return efield;
+                return debugLevel;
             }
             set
             {
@@ -31,8 +30,7 @@ namespace BelneLia.CIMIO.API
         {
             get
             {
-                string efield = rniNode;
-                return efield;
+                return rniNode;
             }
             set
             {
@@ -46,8 +44,7 @@ namespace BelneLia.CIMIO.API
         {
             get
             {
-                string efield = rniUser;
-                return efield;
+                return rniUser;
             }
             set
             {
@@ -61,8 +58,7 @@ namespace BelneLia.CIMIO.API
         {
             get
             {
-                string efield = rniPassword;
-                return efield;
+                return rniPassword;
             }
             set
             {
@@ -76,8 +72,7 @@ namespace BelneLia.CIMIO.API
         {
             get
             {
-                int efield = rniTimeout;
-                return efield;
+                return rniTimeout;
             }
             set
             {
@@ -91,8 +86,7 @@ namespace BelneLia.CIMIO.API
         {
             get
             {
-                int efield = rniUpdate1;
-                return efield;
+                return rniUpdate1;
             }
             set
             {
@@ -106,8 +100,7 @@ namespace BelneLia.CIMIO.API
         {
             get
             {
-                int efield = rniUpdate2;
-                return efield;
+                return rniUpdate2;
             }
             set
             {
@@ -121,8 +114,7 @@ namespace BelneLia.CIMIO.API
         {
             get
             {
-                int efield = rniUpdate3;
-                return efield;
+                return rniUpdate3;
             }
             set
             {
@@ -136,8 +128,7 @@ namespace BelneLia.CIMIO.API
         {
             get
             {
-                int efield = rniUpdate4;
-                return efield;
+                return rniUpdate4;
             }
             set
             {
@@ -151,8 +142,7 @@ namespace BelneLia.CIMIO.API
         {
             get
             {
-                int efield = useDDSRate;
-                return efield;
+                return useDDSRate;
             }
             set
             {
@@ -166,8 +156,7 @@ namespace BelneLia.CIMIO.API
         {
             get
             {
-                int efield = maxDDSTime;
-                return efield;
+                return maxDDSTime;
             }
             set
             {
@@ -181,8 +170,7 @@ namespace BelneLia.CIMIO.API
         {
             get
             {
-                int efield = maxCIMIOTime;
-                return efield;
+                return maxCIMIOTime;
             }
             set
             {
@@ -212,8 +200,7 @@ namespace BelneLia.CIMIO.API
 
         public override string GetInterfaceDescription()
         {
-            string sResult = "CIM-IO for Fisher Rosemount RNI";
-            return sResult;
+            return "CIM-IO for Fisher Rosemount RNI";
         }
 
         /// <summary>
@@ -429,8 +416,7 @@ namespace BelneLia.CIMIO.API
                 sDLGPService = sDLGPService.Substring(sDLGPService.Length - 11);
 
             sDLGPService = sDLGPService + "READ";
-            string efunResult = sDLGPService;
-            return efunResult;
+            return sDLGPService;
         }
 
         private string GetDIOPWriteService()
@@ -442,8 +428,7 @@ namespace BelneLia.CIMIO.API
                 sDLGPService = sDLGPService.Substring(sDLGPService.Length - 10);
 
             sDLGPService = sDLGPService + "WRITE";
-            string efunResult = sDLGPService;
-            return efunResult;
+            return sDLGPService;
         }
 
         private string GetDIOPUnsolService()
@@ -455,8 +440,7 @@ namespace BelneLia.CIMIO.API
                 sDLGPService = sDLGPService.Substring(sDLGPService.Length - 10);
 
             sDLGPService = sDLGPService + "UNSOL";
-            string efunResult = sDLGPService;
-            return efunResult;
+            return sDLGPService;
         }
     }
 }

@@ -13,8 +13,7 @@ namespace BelneLia.CIMIO.API
 
         public override string GetInterfaceDescription()
         {
-            string sResult = "CIMIO to RSLinx Server";
-            return sResult;
+            return "CIMIO to RSLinx Server";
         }
 
         /// <summary>

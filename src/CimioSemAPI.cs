@@ -703,8 +703,7 @@ namespace BelneLia.CIMIO.API
 
         public override string GetInterfaceDescription()
         {
-            string interfaceDesc = "CIMIO BAILEY SEMAPI SERVER";
-            return interfaceDesc;
+            return "CIMIO BAILEY SEMAPI SERVER";
         }
 
         /// <summary>

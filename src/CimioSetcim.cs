@@ -92,8 +92,7 @@ namespace BelneLia.CIMIO.API
         /// <returns>System.String</returns>
         public override string GetInterfaceDescription()
         {
-            string interfaceDesc = "Setcim/InfoPlus-X/InfoPlus.21";
-            return interfaceDesc;
+            return "Setcim/InfoPlus-X/InfoPlus.21";
         }
         /// <summary>
         /// Indicates whether or not History DLGP is supported.

@@ -21,8 +21,7 @@ namespace BelneLia.CIMIO.API
         /// <returns><see cref="System.String"/></returns>
         public override string GetInterfaceDescription()
         {
-            string interfaceDesc = "CIMIO Simulator";
-            return interfaceDesc;
+            return "CIMIO Simulator";
         }
 
         #region Protected Method to Generate new CIMIO Simulation Process

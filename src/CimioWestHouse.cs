@@ -23,8 +23,7 @@ namespace BelneLia.CIMIO.API
         /// <returns><see cref="System.String"/></returns>
         public override string GetInterfaceDescription()
         {
-            string interfaceDesc = "CIM-IO for Westinghouse";
-            return interfaceDesc;
+            return "CIM-IO for Westinghouse";
         }
 
         public override void UpdateExecutableArgument()

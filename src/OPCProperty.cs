@@ -453,8 +453,7 @@ namespace BelneLia.CIMIO.API
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
-                string strValue = (string)key.GetValue("Timezone");
-                return strValue;
+                return (string)key.GetValue("Timezone");
             }
             set
             {
@@ -577,8 +576,7 @@ namespace BelneLia.CIMIO.API
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
                 // The unboxing cast requires the stored value to be a DWORD. A string value would
                 // not convert here; an absent value reads as 0.
-                int strValue = (int)key.GetValue("TimestampBias", 0);
-                return strValue;
+                return (int)key.GetValue("TimestampBias", 0);
             }
             set
             {
@@ -659,9 +657,7 @@ namespace BelneLia.CIMIO.API
                         }
                     }
                 }
-                DelayOPCServerSetting[] retVal = list.ToArray();
-
-                return retVal;
+                return list.ToArray();
             }
             // Rewrites the whole list. All existing slots are cleared first, so an entry removed
             // from the array also disappears from the registry.
@@ -770,10 +766,7 @@ namespace BelneLia.CIMIO.API
                     }
                 }
 
-                OPCSmartDataType[] retVal = list.ToArray(); 
-
-
-                return retVal;
+                return list.ToArray();
             }
             // Replaces the full set of data types. Every existing subkey under Extensions is
             // deleted, and one subkey is created per array element.
