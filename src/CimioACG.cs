@@ -167,7 +167,6 @@ namespace BelneLia.CIMIO.API
             List<string> switches;
             const string dlgpExecutable = "ACG10S_DLGP";
             string argument = null;
-            switches = null;
             for (int i = 0; i < Processes.Count; i++)
             {
                 if (Processes[i].Executable.ToUpper().Contains(dlgpExecutable))

@@ -461,8 +461,6 @@ namespace BelneLia.CIMIO.API
             bool tagExisted;
             string nameBase = "CIMIO_";
 
-            name = null;
-            devices = null;
             name = "";
             devices = ListLogicalDevice();
             // Candidates are CIMIO_1 to CIMIO_99; if all are taken, the returned name is CIMIO_99

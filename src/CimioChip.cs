@@ -121,17 +121,11 @@ public class CimioChip : CimioServer
     public override void UpdateExecutableArgument()
     {
         string Argument = null, ReadDIOPArgument, WriteDIOPArgument, UnsolDIOPArgument;
-        ReadDIOPArgument = null;
-        WriteDIOPArgument = null;
-        UnsolDIOPArgument = null;
 
         // Runs the base step first so anything it sets is in place before Processes[0..3].Argument
         // are overwritten below.
         base.UpdateExecutableArgument();
         Argument = "";
-        ReadDIOPArgument = "";
-        WriteDIOPArgument = "";
-        UnsolDIOPArgument = "";
         // With the defaults this yields "-d 0 -u 1 -i 33 -n 50 -t 50 -m : -c -f" before the -s
         // part.
         Argument = Argument + "-d " + Convert.ToString(_DebugLevel);
@@ -185,12 +179,6 @@ public class CimioChip : CimioServer
         List<string> Arguments = null;
         int iProcessCount;
         string DebugLevelArgument, UnitNumberArgument, UserIDArgument, NumberOfListsArgument, IOTagDelimiterArgument, TimeoutArgument;
-        TimeoutArgument = null;
-        DebugLevelArgument = null;
-        UnitNumberArgument = null;
-        UserIDArgument = null;
-        NumberOfListsArgument = null;
-        IOTagDelimiterArgument = null;
         iProcessCount = 0;
         while (iProcessCount < Processes.Count)
         {
@@ -285,9 +273,6 @@ public class CimioChip : CimioServer
     {
         CimioProcess readdiops, writediops, unsoldiops;
         CimioProcess dlgp_process = null;
-        writediops = null;
-        readdiops = null;
-        unsoldiops = null;
         Processes.Clear();
         dlgp_process = new CimioProcess();
         dlgp_process.Name = "CIMIO CHIP DLGP";

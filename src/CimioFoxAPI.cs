@@ -19,9 +19,6 @@ public class CimioFoxAPI : CimioServer
     {
         CimioProcess readdiops, writediops, unsoldiops;
         CimioProcess dlgp_process = null;
-        writediops = null;
-        readdiops = null;
-        unsoldiops = null;
         Processes.Clear();
         dlgp_process = new CimioProcess();
         dlgp_process.Name = "CIMIO FOXAPI  DLGP";

@@ -153,7 +153,6 @@ namespace BelneLia.CIMIO.API
             string PropertyTag = null;
             ADSAServer server = null;
             servers = new List<ADSAServer>();
-            serverStrings = new List<string>();
             serverStrings = CimioApi.GetADSAServer(node);
             if (serverStrings.Count > 0)
             {
@@ -269,9 +268,6 @@ namespace BelneLia.CIMIO.API
             this.Processes.Clear();
             this.PDServerNode = CimioApi.GetHostName();
 
-            readService = null;
-            writeService = null;
-            unsolService = null;
             CimioApi.GetOpcUaService(this.DLGPService, out readService, out writeService, out unsolService);
             dlgp = new CimioProcess();
             dlgp.Name = "CIMIO for Process Data DLGP";
@@ -316,7 +312,6 @@ namespace BelneLia.CIMIO.API
         {
             List<string> keywords = null;
             string dlgpArgument = null;
-             keywords = null;
             dlgpArgument = this.Processes[0].Argument;
 
             keywords = new List<string>();

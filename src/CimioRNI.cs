@@ -215,20 +215,14 @@ namespace BelneLia.CIMIO.API
             // keep their places.
             string sUser = String.IsNullOrEmpty(this.RNIUser) ? "\"\"" : this.RNIUser;
             string sPassword = String.IsNullOrEmpty(this.RNIPassword) ? "\"\"" : this.RNIPassword;
-            sArg1 = null;
-            sArg2 = null;
-            sArg = null;
 
             base.UpdateExecutableArgument();
-            sFullArg = "";
 
             // The gateway gets only the debug level and its own service, for example "-d 2 -a
             // SVC".
             sFullArg = "-d " + Convert.ToString((int)(this.DebugLevel));
             sFullArg = sFullArg + " -a " + this.DLGPService;
             this.Processes[0].Argument = sFullArg;
-
-            sArg1 = "";
 
             sArg1 = "-d " + Convert.ToString((int)(this.DebugLevel));
             sArg1 = sArg1 + " -a " + CimioApi.GetHostName() + " " + this.Processes[1].Service + " ";
@@ -243,8 +237,6 @@ namespace BelneLia.CIMIO.API
 
             this.Processes[1].Argument = sArg1;
 
-            sArg2 = "";
-
             sArg2 = "-d " + Convert.ToString((int)(this.DebugLevel));
             sArg2 = sArg2 + " -a " + CimioApi.GetHostName() + " " + this.Processes[2].Service + " ";
             sArg2 = sArg2 + this.RNINode + " " + sUser + " " + sPassword + " " + Convert.ToString(this.RNITimeout);
@@ -252,8 +244,6 @@ namespace BelneLia.CIMIO.API
             sArg2 = sArg2 + Convert.ToString(this.RNIUpdate3) + " " + Convert.ToString(this.RNIUpdate4);
 
             this.Processes[2].Argument = sArg2;
-
-            sArg = "";
 
             sArg = "-d " + Convert.ToString((int)(this.DebugLevel));
             sArg = sArg + " -a " + CimioApi.GetHostName() + " " + this.Processes[3].Service + " ";
@@ -279,9 +269,6 @@ namespace BelneLia.CIMIO.API
         {
             CimioProcess oUnsol, oWrite, oRead;
             CimioProcess oDlgp = null;
-            oWrite = null;
-            oRead = null;
-            oUnsol = null;
 
             this.Processes.Clear();
 
@@ -321,12 +308,7 @@ namespace BelneLia.CIMIO.API
             string[] saKey;
             string sArg, sArg1, sArg2, sArg3, sArg4;
             string sArgument = null;
-            sArg = null;
             string[] sa1 = null;
-            sArg4 = null;
-            sArg3 = null;
-            sArg2 = null;
-            sArg1 = null;
 
             // Known option names for GetArgument, so the text of one option ends at the next one
             // in this list.

@@ -33,13 +33,8 @@ namespace BelneLia.CIMIO.API
         {
             CimioProcess oUnsol, oWrite, oRead;
             CimioProcess oDlgp = null;
-            oWrite = null;
-            oRead = null;
-            oUnsol = null;
             string sDIOPUnsolService, sDIOPWriteService;
             string sDIOPService = null;
-            sDIOPWriteService = null;
-            sDIOPUnsolService = null;
 
             this.Processes.Clear();
 
@@ -48,9 +43,6 @@ namespace BelneLia.CIMIO.API
             oWrite = new CimioProcess();
             oUnsol = new CimioProcess();
 
-            sDIOPService = null;
-            sDIOPWriteService = null;
-            sDIOPUnsolService = null;
             // The read, write and unsolicited service names come from CimioApi.GetOpcUaService,
             // derived from DLGPService. They are not built from suffixes as in the RNI class.
             CimioApi.GetOpcUaService(this.DLGPService, out sDIOPService, out sDIOPWriteService, out sDIOPUnsolService);

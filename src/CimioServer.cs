@@ -56,8 +56,7 @@ namespace BelneLia.CIMIO.API
         {
             // The caption parameter is never passed to MessageBox.Show; only the message is
             // displayed.
-            System.Windows.Forms.DialogResult result = System.Windows.Forms.DialogResult.None;
-            result = MessageBox.Show(message);
+            MessageBox.Show(message);
         }
         
         // Default CimioServer CTOR
@@ -365,11 +364,7 @@ namespace BelneLia.CIMIO.API
 
             for (int k = 0; k < this.Processes.Count; k++)
             {
-                tempInt = 0;
 
-                cimioProc = new CimioProcess();
-                // The new instance from the line above is discarded at once; cimioProc refers to
-                // the list element itself.
                 cimioProc = this.Processes[k];
 
                 // The split splits on spaces and CRLF, drops empty entries and yields at most 30
@@ -729,7 +724,6 @@ namespace BelneLia.CIMIO.API
         public virtual void UpdateStoreProcessArgument()
         {
             string argstr = null;
-            argstr = "";
 
             for (int i = 0; i < Processes.Count; ++i)
             {
@@ -857,8 +851,6 @@ namespace BelneLia.CIMIO.API
         {
             string pureCMD = null;
             List<int> indexes=null;
-            pureCMD = null;
-            indexes = null;
 
             string args = "";
 

@@ -18,7 +18,6 @@ namespace BelneLia.CIMIO.API
             // IOpcUA and IOpcUASimul share one wrapper class, so the two types are told apart only
             // by the enum value the caller passes, not by the object created.
             CimioServer server = null;
-            server = null;
             switch (type)
             {
                 case CimioServerType.IOpc:

@@ -72,7 +72,6 @@ namespace BelneLia.CIMIO.API
 
             base.UpdateExecutableArgument();
 
-            strArgument = "";
             // argument of the DLGP processes
             strArgument = "-t ";
             strArgument += Convert.ToString(SetcimTimeout); // time out

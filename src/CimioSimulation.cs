@@ -33,10 +33,6 @@ namespace BelneLia.CIMIO.API
             CimioProcess PRIOSim1;
             CimioProcess PRIOSim2;
             CimioProcess PRIOSim3;
-            PRIOSim1 = null;
-            PRIOSim2 = null;
-            PRIOSim3 = null;
-            PRIOSim = null;
 
             PRIOSim1 = new CimioProcess();
             PRIOSim1.Name = "CIMIO SIMULATION DLGP";

@@ -71,18 +71,6 @@ namespace BelneLia.CIMIO.API
             CimioProcess pCimWestHw1;
             CimioProcess pCimWestHw2;
 
-            PipeReadService = null;
-            PipeWriteService = null;
-            errMessage = null;
-
-            pCimWestHw2 = null;
-            pCimWestHw1 = null;
-            pCimWestDLGP = null;
-
-            PipeReadService = null;
-            PipeWriteService = null;
-            errMessage = null;
-
             // If the pipe service names cannot be resolved, a warning is shown and the method
             // returns with Processes left empty. UpdateExecutableArgument would then fail when it
             // indexes into the list.

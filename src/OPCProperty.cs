@@ -24,7 +24,6 @@ namespace BelneLia.CIMIO.API
                 object strValue;
                 RegistryKey baseKey = null;
                 RegistryKey key = null;
-                strValue = null;
                 int retries;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
@@ -39,8 +38,6 @@ namespace BelneLia.CIMIO.API
                 string strValue;
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
-                strValue = null;
 
                 // Numbers are written as REG_SZ text, such as "3", and not as DWORD, so that the
                 // getter's Convert.ToInt32 parse round-trips.
@@ -62,8 +59,6 @@ namespace BelneLia.CIMIO.API
                 int timeoutSeconds;
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
-                strValue = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
@@ -87,8 +82,6 @@ namespace BelneLia.CIMIO.API
                 string strValue;
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
-                strValue = null;
 
                 strValue = Convert.ToString(value);
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
@@ -109,8 +102,6 @@ namespace BelneLia.CIMIO.API
                 bool flag;
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
-                strValue = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
@@ -136,7 +127,6 @@ namespace BelneLia.CIMIO.API
                 string strValue;
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
@@ -168,8 +158,6 @@ namespace BelneLia.CIMIO.API
                 int forceUpdateSeconds;
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
-                strValue = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
@@ -192,8 +180,6 @@ namespace BelneLia.CIMIO.API
                 string strValue;
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
-                strValue = null;
 
                 strValue = Convert.ToString(value);
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
@@ -215,8 +201,6 @@ namespace BelneLia.CIMIO.API
                 bool flag;
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
-                strValue = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
@@ -237,12 +221,7 @@ namespace BelneLia.CIMIO.API
                 string oldVal;
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
-                oldVal = null;
 
-                // This conversion is overwritten by the branch below. Only "TRUE" or "FALSE" is
-                // ever stored.
-                oldVal = Convert.ToString(value);
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
                 if (value == true)
@@ -266,8 +245,6 @@ namespace BelneLia.CIMIO.API
                 bool flag;
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
-                strValue = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
@@ -288,10 +265,7 @@ namespace BelneLia.CIMIO.API
                 string oldVal;
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
-                oldVal = null;
 
-                oldVal = Convert.ToString(value);
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
                 if (value == true)
@@ -315,8 +289,6 @@ namespace BelneLia.CIMIO.API
                 bool flag;
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
-                strValue = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
@@ -337,7 +309,6 @@ namespace BelneLia.CIMIO.API
                 string oldVal;
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
@@ -363,8 +334,6 @@ namespace BelneLia.CIMIO.API
                 bool flag;
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
-                strValue = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
@@ -385,7 +354,6 @@ namespace BelneLia.CIMIO.API
                 string oldVal;
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
@@ -411,7 +379,6 @@ namespace BelneLia.CIMIO.API
             {
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
                 string strValue;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
@@ -431,7 +398,6 @@ namespace BelneLia.CIMIO.API
             {
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
@@ -449,7 +415,6 @@ namespace BelneLia.CIMIO.API
             {
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
@@ -459,7 +424,6 @@ namespace BelneLia.CIMIO.API
             {
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
@@ -476,8 +440,6 @@ namespace BelneLia.CIMIO.API
                 bool flag;
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
-                strValue = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
@@ -498,7 +460,6 @@ namespace BelneLia.CIMIO.API
                 string oldVal;
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
@@ -523,8 +484,6 @@ namespace BelneLia.CIMIO.API
                 bool flag;
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
-                strValue = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
@@ -545,7 +504,6 @@ namespace BelneLia.CIMIO.API
                 string oldVal;
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
@@ -570,7 +528,6 @@ namespace BelneLia.CIMIO.API
             {
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface");
@@ -582,7 +539,6 @@ namespace BelneLia.CIMIO.API
             {
                 RegistryKey key;
                 RegistryKey baseKey = null;
-                key = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
@@ -613,11 +569,6 @@ namespace BelneLia.CIMIO.API
                 RegistryKey key;
                 List<DelayOPCServerSetting> list = null;
                 RegistryKey baseKey = null;
-                key = null;
-                subKey = null;
-                serverSubKey = null;
-                oServer = null;
-                oDelay = null;
                 DelayOPCServerSetting info;
 
                 list = new List<DelayOPCServerSetting>();
@@ -668,9 +619,6 @@ namespace BelneLia.CIMIO.API
                 int index;
                 string serverSubKey;
                 RegistryKey baseKey = null;
-                key = null;
-                subKey = null;
-                serverSubKey = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
@@ -729,11 +677,6 @@ namespace BelneLia.CIMIO.API
                 RegistryKey baseKey = null;
                 OPCSmartDataType info;
 
-                registrykey = null;
-                subkeys = null;
-                desc = null;
-                unit = null;
-
                 list = new List<OPCSmartDataType>();            
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
@@ -777,8 +720,6 @@ namespace BelneLia.CIMIO.API
                 string[] subkeys;
                 RegistryKey subkey;
                 RegistryKey baseKey = null;
-                key = null;
-                subkeys = null;
                 subkey = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
