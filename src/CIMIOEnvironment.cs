@@ -103,34 +103,34 @@ namespace BelneLia.CIMIO.API
 		{
 			set 
 			{
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
 				// Every accessor opens the 32-bit registry view of HKLM. On a 64-bit machine the
 				// key therefore sits under the 32-bit redirected location, and any other tool must
 				// use the same view to see these values. Writing needs write access to HKLM.
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
 					// If the section key does not exist yet, it is created so the write that
 					// follows has somewhere to go.
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				keyCIMConfig.SetValue("CIMIOChangeoverStandbyCleanup",value);
 			}
 			get
 			{
 				object value = null;
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
 				// This getter opens the key writable and may create it, because a missing value is
 				// written back as the default. A plain read can therefore fail without write
 				// rights to HKLM.
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				value = keyCIMConfig.GetValue("CIMIOChangeoverStandbyCleanup");
 				// A missing value is stored as 0 so later reads return the same default. The (int)
@@ -154,26 +154,26 @@ namespace BelneLia.CIMIO.API
 		{
 			set 
 			{
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				keyCIMConfig.SetValue("CIMIOChangeoverTimeout",value);
 			}
 			get
 			{
 				object value = null;
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				value = keyCIMConfig.GetValue("CIMIOChangeoverTimeout");
 				if (value == null)
@@ -194,26 +194,26 @@ namespace BelneLia.CIMIO.API
 		{
 			set 
 			{
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				keyCIMConfig.SetValue("CIMIOClientBoxcarDeadbanding",value);
 			}
 			get
 			{
 				object value = null;
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				value = keyCIMConfig.GetValue("CIMIOClientBoxcarDeadbanding");
 				if (value == null)
@@ -235,26 +235,26 @@ namespace BelneLia.CIMIO.API
 		{
 			set 
 			{
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				keyCIMConfig.SetValue("CIMIOClientDisablePutOnProcessingOn",value);
 			}
 			get
 			{
 				object value = null;
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				value = keyCIMConfig.GetValue("CIMIOClientDisablePutOnProcessingOn");
 				if (value == null)
@@ -275,26 +275,26 @@ namespace BelneLia.CIMIO.API
 		{
 			set 
 			{
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				keyCIMConfig.SetValue("CIMIODeadBandCheckType",value);
 			}
 			get
 			{
 				object value = null;
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				value = keyCIMConfig.GetValue("CIMIODeadBandCheckType");
 				if (value == null)
@@ -315,25 +315,25 @@ namespace BelneLia.CIMIO.API
 		{
 			set 
 			{
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				keyCIMConfig.SetValue("CIMIODeviceScanOff",value);
 			}
 			get
 			{
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				object value = null;
 				value = keyCIMConfig.GetValue("CIMIODeviceScanOff");
@@ -352,26 +352,26 @@ namespace BelneLia.CIMIO.API
 		{
 			set 
 			{
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				keyCIMConfig.SetValue("CIMIOSFRejectOldData",value);
 			}
 			get
 			{
 				object value = null;
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				value = keyCIMConfig.GetValue("CIMIOSFRejectOldData");
 				if (value == null)
@@ -389,26 +389,26 @@ namespace BelneLia.CIMIO.API
         {
             set
             {
-                RegistryKey mysftwaWrkey = null;
+                RegistryKey baseKey = null;
                 RegistryKey keyCIMConfig = null;
-                mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-                keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+                baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
+                keyCIMConfig = baseKey.OpenSubKey(subKey, true);
                 if (keyCIMConfig == null)
                 {
-                    keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+                    keyCIMConfig = baseKey.CreateSubKey(SECTION);
                 }
                 keyCIMConfig.SetValue("CIMIODualFailureDelay", value);
             }
             get
             {
                 object value = null;
-                RegistryKey mysftwaWrkey = null;
+                RegistryKey baseKey = null;
                 RegistryKey keyCIMConfig = null;
-                mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-                keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+                baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
+                keyCIMConfig = baseKey.OpenSubKey(subKey, true);
                 if (keyCIMConfig == null)
                 {
-                    keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+                    keyCIMConfig = baseKey.CreateSubKey(SECTION);
                 }
                 value = keyCIMConfig.GetValue("CIMIODualFailureDelay");
                 if (value == null)
@@ -428,25 +428,25 @@ namespace BelneLia.CIMIO.API
 		{
 			set 
 			{
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				keyCIMConfig.SetValue("CIMIOMaxLogSizeMB",value);
 			}
 			get
 			{
-                RegistryKey mysftwaWrkey = null;
+                RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
                 object value = null;
 				value = keyCIMConfig.GetValue("CIMIOMaxLogSizeMB");
@@ -469,26 +469,26 @@ namespace BelneLia.CIMIO.API
 		{
 			set 
 			{
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				keyCIMConfig.SetValue("CIMIOMaxPingFailures",value);
 			}
 			get
 			{
 				object value = null;
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				value = keyCIMConfig.GetValue("CIMIOMaxPingFailures");
 				if (value == null)
@@ -510,26 +510,26 @@ namespace BelneLia.CIMIO.API
 		{
 			set 
 			{
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				keyCIMConfig.SetValue("CIMIOOnUnavailFlag",value);
 			}
 			get
 			{
 				object value = null;
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				value = keyCIMConfig.GetValue("CIMIOOnUnavailFlag");
 				if (value == null)
@@ -550,26 +550,26 @@ namespace BelneLia.CIMIO.API
 		{
 			set 
 			{
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				keyCIMConfig.SetValue("CIMIOPingFrequency",value);
 			}
 			get
 			{
 				object value = null;
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				value = keyCIMConfig.GetValue("CIMIOPingFrequency");
 				if (value == null)
@@ -591,26 +591,26 @@ namespace BelneLia.CIMIO.API
 		{
 			set 
 			{
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				keyCIMConfig.SetValue("CIMIORescanLogicalDevices",value);
 			}
 			get
 			{
 				object value = null;
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				value = keyCIMConfig.GetValue("CIMIORescanLogicalDevices");
 				if (value == null)
@@ -631,26 +631,26 @@ namespace BelneLia.CIMIO.API
 		{
 			set 
 			{
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				keyCIMConfig.SetValue("DisableCIMIODeviceScan",value);
 			}
 			get
 			{
 				object value = null;
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				value = keyCIMConfig.GetValue("DisableCIMIODeviceScan");
 				if (value == null)
@@ -673,26 +673,26 @@ namespace BelneLia.CIMIO.API
 		{
 			set 
 			{
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				keyCIMConfig.SetValue("CIMIOSendCleanupCancels",value);
 			}
 			get
 			{
 				object value = null;
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				value = keyCIMConfig.GetValue("CIMIOSendCleanupCancels");
 				if (value == null)
@@ -714,26 +714,26 @@ namespace BelneLia.CIMIO.API
 		{
 			set 
 			{
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				keyCIMConfig.SetValue("CIMIOSECURITY",value);
 			}
 			get
 			{
 				object value = null;
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig== null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				value = keyCIMConfig.GetValue("CIMIOSECURITY");
 				// Returns null when the value is absent; no default is stored.
@@ -748,13 +748,13 @@ namespace BelneLia.CIMIO.API
 		{
 			get
 			{
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey);
 				if(keyCIMConfig == null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				// Only the presence of the value counts as "enabled". Its contents, which
 				// SocketSecurityMode reads, do not affect this flag.
@@ -763,7 +763,7 @@ namespace BelneLia.CIMIO.API
 			}
 			set
 			{
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;		
 				if(value == true)
 				{
@@ -771,11 +771,11 @@ namespace BelneLia.CIMIO.API
 					// existing mode back to 0.
 					if(!EnableSocketSecurity)
 					{
-						mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-						keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+						baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+						keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 						if(keyCIMConfig == null)
 						{
-							keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+							keyCIMConfig = baseKey.CreateSubKey(SECTION);
 						}
 						// Creates the value as a DWORD 0. SocketSecurityMode casts it to int, so
 						// it must stay a DWORD.
@@ -784,11 +784,11 @@ namespace BelneLia.CIMIO.API
 				}
 				else
 				{
-					mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-					keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+					baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+					keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 					if(keyCIMConfig == null)
 					{
-						keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+						keyCIMConfig = baseKey.CreateSubKey(SECTION);
 					}
 					// Deleting the value is what disables security here. Passing false means it is
 					// no error if the value is already gone.
@@ -806,10 +806,10 @@ namespace BelneLia.CIMIO.API
 				int level = 0; // Meaning we don't check, which is the default value.
 				if(EnableSocketSecurity)
 				{
-					RegistryKey mysftwaWrkey = null;
+					RegistryKey baseKey = null;
 					RegistryKey keyCIMConfig = null;
-					mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-					keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey);
+					baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+					keyCIMConfig = baseKey.OpenSubKey(subKey);
 					// There is no null check on keyCIMConfig: this line relies on
 					// EnableSocketSecurity having just found, or created, the key and the value.
 					object levelObj = keyCIMConfig.GetValue("CIMIOSocketSecurityAllows");
@@ -823,13 +823,13 @@ namespace BelneLia.CIMIO.API
 				// first and then set the mode.
 				if(EnableSocketSecurity)
 				{
-					RegistryKey mysftwaWrkey = null;
+					RegistryKey baseKey = null;
 					RegistryKey keyCIMConfig = null;
-					mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-					keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+					baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+					keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 					if(keyCIMConfig == null)
 					{
-						keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+						keyCIMConfig = baseKey.CreateSubKey(SECTION);
 					}
 					// SetValue with an int stores a DWORD, which keeps the (int) cast in the
 					// getter valid.
@@ -842,29 +842,29 @@ namespace BelneLia.CIMIO.API
 		{
 			get
 			{
-				RegistryKey reg;
-				RegistryKey subkey;
-				reg = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				RegistryKey baseKey;
+				RegistryKey keyCIMConfig;
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
 				// Unlike the other accessors, this one does not create the key: if the section is
-				// missing, subkey is null here.
-				subkey = reg.OpenSubKey(subKey);
+				// missing, keyCIMConfig is null here.
+				keyCIMConfig = baseKey.OpenSubKey(subKey);
 				string[] sList;
 				// Returns null when the section or the list value is absent, and the cast expects a
 				// multi-string value.
-				sList = subkey == null ? null : (string[]) subkey.GetValue("CIMIOSocketSecurityList",null);
+				sList = keyCIMConfig == null ? null : (string[]) keyCIMConfig.GetValue("CIMIOSocketSecurityList",null);
 				return sList;
 			}
 			set
 			{
-				RegistryKey reg;
-				RegistryKey subkey;
-				reg = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				subkey = reg.OpenSubKey(subKey, true);
-				if(subkey == null)
+				RegistryKey baseKey;
+				RegistryKey keyCIMConfig;
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
+				if(keyCIMConfig == null)
 				{
-					subkey = reg.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
-				subkey.SetValue("CIMIOSocketSecurityList",value);
+				keyCIMConfig.SetValue("CIMIOSocketSecurityList",value);
 			}
 		}
 		#endregion
@@ -874,26 +874,26 @@ namespace BelneLia.CIMIO.API
 		{
 			set 
 			{
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig == null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				keyCIMConfig.SetValue("CIMIOChecksum",value);
 			}
 			get
 			{
 				object value = null;
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey, true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey, true);
 				if(keyCIMConfig == null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION);
+					keyCIMConfig = baseKey.CreateSubKey(SECTION);
 				}
 				// A missing checksum setting is stored as 0 on first read.
 				value = keyCIMConfig.GetValue("CIMIOChecksum");
@@ -912,14 +912,14 @@ namespace BelneLia.CIMIO.API
 		{
 			get
 			{
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
 				string[] nodesFound = null;
 				List<string> nodesToChecksum = new List<string>();
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
 				// The excluded nodes live as value names in their own subkey. If that subkey is
 				// missing, the result is an empty array, never null.
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey + "\\ExcludedChecksumNodes");
+				keyCIMConfig = baseKey.OpenSubKey(subKey + "\\ExcludedChecksumNodes");
 				if(keyCIMConfig != null)
 				{
 					nodesFound = keyCIMConfig.GetValueNames();
@@ -937,14 +937,14 @@ namespace BelneLia.CIMIO.API
 			}
 			set 
 			{
-				RegistryKey mysftwaWrkey = null;
+				RegistryKey baseKey = null;
 				RegistryKey keyCIMConfig = null;
 				string[] entryNames = null;
-				mysftwaWrkey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
-				keyCIMConfig = mysftwaWrkey.OpenSubKey(subKey + "\\ExcludedChecksumNodes", true);
+				baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,RegistryView.Registry32);
+				keyCIMConfig = baseKey.OpenSubKey(subKey + "\\ExcludedChecksumNodes", true);
 				if(keyCIMConfig == null)
 				{
-					keyCIMConfig = mysftwaWrkey.CreateSubKey(SECTION + "\\ExcludedChecksumNodes");
+					keyCIMConfig = baseKey.CreateSubKey(SECTION + "\\ExcludedChecksumNodes");
 				}
 				if(keyCIMConfig != null)
 				{

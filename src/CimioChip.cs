@@ -177,12 +177,12 @@ public class CimioChip : CimioServer
     protected override void AnalysisArgument()
     {
         List<string> Arguments = null;
-        int iProcessCount;
+        int iProcess;
         string DebugLevelArgument, UnitNumberArgument, UserIDArgument, NumberOfListsArgument, IOTagDelimiterArgument, TimeoutArgument;
-        iProcessCount = 0;
-        while (iProcessCount < Processes.Count)
+        iProcess = 0;
+        while (iProcess < Processes.Count)
         {
-            if (Processes[iProcessCount].Executable.ToLower().Contains("cimio_chip_dlgp"))
+            if (Processes[iProcess].Executable.ToLower().Contains("cimio_chip_dlgp"))
             {
                 // Every known switch is listed so GetArgument can tell where one value ends and
                 // the next switch begins.
@@ -199,12 +199,12 @@ public class CimioChip : CimioServer
                 Arguments.Add("-s");
                 Arguments.Add("-t");
                 Arguments.Add("-x");
-                TimeoutArgument = GetArgument("-t", Processes[iProcessCount].Argument, Arguments).Trim();
-                DebugLevelArgument = GetArgument("-d", Processes[iProcessCount].Argument, Arguments).Trim();
-                UnitNumberArgument = GetArgument("-u", Processes[iProcessCount].Argument, Arguments).Trim();
-                UserIDArgument = GetArgument("-i", Processes[iProcessCount].Argument, Arguments).Trim();
-                NumberOfListsArgument = GetArgument("-n", Processes[iProcessCount].Argument, Arguments).Trim();
-                IOTagDelimiterArgument = GetArgument("-m", Processes[iProcessCount].Argument, Arguments).Trim();
+                TimeoutArgument = GetArgument("-t", Processes[iProcess].Argument, Arguments).Trim();
+                DebugLevelArgument = GetArgument("-d", Processes[iProcess].Argument, Arguments).Trim();
+                UnitNumberArgument = GetArgument("-u", Processes[iProcess].Argument, Arguments).Trim();
+                UserIDArgument = GetArgument("-i", Processes[iProcess].Argument, Arguments).Trim();
+                NumberOfListsArgument = GetArgument("-n", Processes[iProcess].Argument, Arguments).Trim();
+                IOTagDelimiterArgument = GetArgument("-m", Processes[iProcess].Argument, Arguments).Trim();
                 // A missing or non-numeric value leaves the current setting unchanged; each field
                 // is parsed on its own so one bad value does not stop the rest.
                 try
@@ -252,7 +252,7 @@ public class CimioChip : CimioServer
                     IOTagDelimiter = IOTagDelimiterArgument.Trim();
                 // Each switch must stand as a word of its own, so a service name containing "-c"
                 // does not set the flag.
-                string paddedArgument = " " + Processes[iProcessCount].Argument + " ";
+                string paddedArgument = " " + Processes[iProcess].Argument + " ";
                 ModifyException = paddedArgument.Contains(" -x ");
                 DataGapFlag = paddedArgument.Contains(" -g ");
                 LoadBalancingFlag = paddedArgument.Contains(" -l ");
@@ -261,7 +261,7 @@ public class CimioChip : CimioServer
                 break;
             }
 
-            iProcessCount = iProcessCount + 1;
+            iProcess = iProcess + 1;
         }
     }
 

@@ -164,8 +164,8 @@ namespace BelneLia.CIMIO.API
                     while (index < serverStrings.Count - 1)
                     {
                         server = new ADSAServer();
-                        string serverndkname = serverStrings[index++];
-                        dsName = serverStrings[index - 1].Substring(0, serverndkname.IndexOf(','));
+                        string nameLine = serverStrings[index++];
+                        dsName = nameLine.Substring(0, nameLine.IndexOf(','));
                         // This keeps the text from one character before '(', e.g. "PC1 (DS)" gives
                         // " (DS)". If there is no '(', Substring gets -2 and throws.
                         dsName = dsName.Substring(dsName.IndexOf('(') - 1);//Remove computer
@@ -200,7 +200,7 @@ namespace BelneLia.CIMIO.API
         {
             int i;
             List<ADSAServer> oServers = null;
-            List<DataSourceConfig> endpoints;
+            List<DataSourceConfig> dataSources;
             string serverName = null;
             serverName = "Unknown";
             oServers = GetADSAServers(node);
@@ -208,11 +208,11 @@ namespace BelneLia.CIMIO.API
             while (i < oServers.Count)
             {
                 bool matched = false;
-                endpoints = oServers[i].DataSources;
+                dataSources = oServers[i].DataSources;
                 int j = 0;
-                while (j < endpoints.Count)
+                while (j < dataSources.Count)
                 {
-                    if ( String.Compare(DSName, endpoints[j].DSName, true) == 0)
+                    if ( String.Compare(DSName, dataSources[j].DSName, true) == 0)
                     {
                         serverName = oServers[i].Name;
                         matched = true;
@@ -240,9 +240,9 @@ namespace BelneLia.CIMIO.API
         {
             int i;
             List<ADSAServer> oServers = null;
-            DataSourceConfig PropertyKey = null;
+            DataSourceConfig dataSourceFound = null;
             oServers = GetADSAServers(node);
-            for (i = 0; i < oServers.Count && PropertyKey == null; i++)
+            for (i = 0; i < oServers.Count && dataSourceFound == null; i++)
             {
                 // This matches DSName against the data source names, ignoring case, and returns
                 // the first data source that matches.
@@ -250,12 +250,12 @@ namespace BelneLia.CIMIO.API
                 {
                     if ( String.Compare(DSName, dataSource.DSName, true) == 0)
                     {
-                        PropertyKey = dataSource;
+                        dataSourceFound = dataSource;
                         break;
                     }
                 }
             }
-            return PropertyKey;
+            return dataSourceFound;
 
         }
 

@@ -209,8 +209,8 @@ namespace BelneLia.CIMIO.API
         /// </summary>
         public override void UpdateExecutableArgument()
         {
-            string sArg, sArg1, sArg2;
-            string sFullArg = null;
+            string sUnsolArg, sReadArg, sWriteArg;
+            string sDlgpArg = null;
             // An empty user or password is written as "", so the positional fields that follow
             // keep their places.
             string sUser = String.IsNullOrEmpty(this.RNIUser) ? "\"\"" : this.RNIUser;
@@ -220,49 +220,49 @@ namespace BelneLia.CIMIO.API
 
             // The gateway gets only the debug level and its own service, for example "-d 2 -a
             // SVC".
-            sFullArg = "-d " + Convert.ToString((int)(this.DebugLevel));
-            sFullArg = sFullArg + " -a " + this.DLGPService;
-            this.Processes[0].Argument = sFullArg;
+            sDlgpArg = "-d " + Convert.ToString((int)(this.DebugLevel));
+            sDlgpArg = sDlgpArg + " -a " + this.DLGPService;
+            this.Processes[0].Argument = sDlgpArg;
 
-            sArg1 = "-d " + Convert.ToString((int)(this.DebugLevel));
-            sArg1 = sArg1 + " -a " + CimioApi.GetHostName() + " " + this.Processes[1].Service + " ";
-            sArg1 = sArg1 + this.RNINode + " " + sUser + " " + sPassword + " " + Convert.ToString(this.RNITimeout);
-            sArg1 = sArg1 + " " + Convert.ToString(this.RNIUpdate1) + " " + Convert.ToString(this.RNIUpdate2) + " ";
-            sArg1 = sArg1 + Convert.ToString(this.RNIUpdate3) + " " + Convert.ToString(this.RNIUpdate4);
+            sReadArg = "-d " + Convert.ToString((int)(this.DebugLevel));
+            sReadArg = sReadArg + " -a " + CimioApi.GetHostName() + " " + this.Processes[1].Service + " ";
+            sReadArg = sReadArg + this.RNINode + " " + sUser + " " + sPassword + " " + Convert.ToString(this.RNITimeout);
+            sReadArg = sReadArg + " " + Convert.ToString(this.RNIUpdate1) + " " + Convert.ToString(this.RNIUpdate2) + " ";
+            sReadArg = sReadArg + Convert.ToString(this.RNIUpdate3) + " " + Convert.ToString(this.RNIUpdate4);
 
             // -r appears only when the rate is non-zero, and only for the read and unsolicited
             // processes. The write process never receives it.
             if (this.UseDDSRate != 0)
-                sArg1 = sArg1 + " -r " + Convert.ToString(this.UseDDSRate);
+                sReadArg = sReadArg + " -r " + Convert.ToString(this.UseDDSRate);
 
-            this.Processes[1].Argument = sArg1;
+            this.Processes[1].Argument = sReadArg;
 
-            sArg2 = "-d " + Convert.ToString((int)(this.DebugLevel));
-            sArg2 = sArg2 + " -a " + CimioApi.GetHostName() + " " + this.Processes[2].Service + " ";
-            sArg2 = sArg2 + this.RNINode + " " + sUser + " " + sPassword + " " + Convert.ToString(this.RNITimeout);
-            sArg2 = sArg2 + " " + Convert.ToString(this.RNIUpdate1) + " " + Convert.ToString(this.RNIUpdate2) + " ";
-            sArg2 = sArg2 + Convert.ToString(this.RNIUpdate3) + " " + Convert.ToString(this.RNIUpdate4);
+            sWriteArg = "-d " + Convert.ToString((int)(this.DebugLevel));
+            sWriteArg = sWriteArg + " -a " + CimioApi.GetHostName() + " " + this.Processes[2].Service + " ";
+            sWriteArg = sWriteArg + this.RNINode + " " + sUser + " " + sPassword + " " + Convert.ToString(this.RNITimeout);
+            sWriteArg = sWriteArg + " " + Convert.ToString(this.RNIUpdate1) + " " + Convert.ToString(this.RNIUpdate2) + " ";
+            sWriteArg = sWriteArg + Convert.ToString(this.RNIUpdate3) + " " + Convert.ToString(this.RNIUpdate4);
 
-            this.Processes[2].Argument = sArg2;
+            this.Processes[2].Argument = sWriteArg;
 
-            sArg = "-d " + Convert.ToString((int)(this.DebugLevel));
-            sArg = sArg + " -a " + CimioApi.GetHostName() + " " + this.Processes[3].Service + " ";
-            sArg = sArg + this.RNINode + " " + sUser + " " + sPassword + " " + Convert.ToString(this.RNITimeout);
-            sArg = sArg + " " + Convert.ToString(this.RNIUpdate1) + " " + Convert.ToString(this.RNIUpdate2) + " ";
-            sArg = sArg + Convert.ToString(this.RNIUpdate3) + " " + Convert.ToString(this.RNIUpdate4);
+            sUnsolArg = "-d " + Convert.ToString((int)(this.DebugLevel));
+            sUnsolArg = sUnsolArg + " -a " + CimioApi.GetHostName() + " " + this.Processes[3].Service + " ";
+            sUnsolArg = sUnsolArg + this.RNINode + " " + sUser + " " + sPassword + " " + Convert.ToString(this.RNITimeout);
+            sUnsolArg = sUnsolArg + " " + Convert.ToString(this.RNIUpdate1) + " " + Convert.ToString(this.RNIUpdate2) + " ";
+            sUnsolArg = sUnsolArg + Convert.ToString(this.RNIUpdate3) + " " + Convert.ToString(this.RNIUpdate4);
 
             if (this.UseDDSRate != 0)
-                sArg = sArg + " -r " + Convert.ToString(this.UseDDSRate);
+                sUnsolArg = sUnsolArg + " -r " + Convert.ToString(this.UseDDSRate);
 
             // 50 is the constructor default, so -t1 and -t2 are written only when they differ from
             // it. A value of exactly 50 is never written and reads back as the default.
             if (this.MaxDDSTime != 50)
-                sArg = sArg + " -t1 " + Convert.ToString(this.MaxDDSTime);
+                sUnsolArg = sUnsolArg + " -t1 " + Convert.ToString(this.MaxDDSTime);
 
             if (this.MaxCIMIOTime != 50)
-                sArg = sArg + " -t2 " + Convert.ToString(this.MaxCIMIOTime);
+                sUnsolArg = sUnsolArg + " -t2 " + Convert.ToString(this.MaxCIMIOTime);
 
-            this.Processes[3].Argument = sArg;
+            this.Processes[3].Argument = sUnsolArg;
         }
 
         protected override void GenerateDefaultProcess()
@@ -305,10 +305,10 @@ namespace BelneLia.CIMIO.API
         {
             int i;
             List<string> oList = null;
-            string[] saKey;
-            string sArg, sArg1, sArg2, sArg3, sArg4;
-            string sArgument = null;
-            string[] sa1 = null;
+            string[] saSeparator;
+            string sReadArg, sReadRate, sUnsolRate, sMaxDDSTime, sMaxCIMIOTime;
+            string sDebugLevel = null;
+            string[] saFields = null;
 
             // Known option names for GetArgument, so the text of one option ends at the next one
             // in this list.
@@ -323,63 +323,63 @@ namespace BelneLia.CIMIO.API
             {
                 if (this.Processes[i].Executable.ToLower().Contains("cimio_rni_dlgp"))
                 {
-                    sArgument = base.GetArgument("-d", this.Processes[i].Argument, oList).Trim();
+                    sDebugLevel = base.GetArgument("-d", this.Processes[i].Argument, oList).Trim();
 
-                    if (sArgument.Length > 0)
-                        this.DebugLevel = (RNIDebugLevel)(Convert.ToInt32(sArgument));
+                    if (sDebugLevel.Length > 0)
+                        this.DebugLevel = (RNIDebugLevel)(Convert.ToInt32(sDebugLevel));
                 }
                 else if (this.Processes[i].Executable.ToLower().Contains("cimio_rni_diop_read.exe"))
                 {
-                    sArg = base.GetArgument("-a", this.Processes[i].Argument, oList);
+                    sReadArg = base.GetArgument("-a", this.Processes[i].Argument, oList);
 
                     // -a holds the host, the service and then eight positional values. Split on
                     // spaces, that gives 10 tokens, so the node is at index 2 and the fourth
                     // update rate at index 9.
-                    if (sArg.Length > 0)
+                    if (sReadArg.Length > 0)
                     {
-                        saKey = new string[1];
-                        saKey[0] = " ";
+                        saSeparator = new string[1];
+                        saSeparator[0] = " ";
 
-                        sa1 = sArg.Split(saKey, sArg.Length, StringSplitOptions.RemoveEmptyEntries);
+                        saFields = sReadArg.Split(saSeparator, sReadArg.Length, StringSplitOptions.RemoveEmptyEntries);
 
                         // Any other token count leaves node, user, password, timeout and rates at
                         // their current values. This happens with a node containing a space.
-                        if (sa1.Length == 10)
+                        if (saFields.Length == 10)
                         {
-                            this.RNINode = sa1[2];
-                            this.RNIUser = sa1[3] == "\"\"" ? "" : sa1[3];
-                            this.RNIPassword = sa1[4] == "\"\"" ? "" : sa1[4];
-                            this.RNITimeout = Convert.ToInt32(sa1[5]);
-                            this.RNIUpdate1 = Convert.ToInt32(sa1[6]);
-                            this.RNIUpdate2 = Convert.ToInt32(sa1[7]);
-                            this.RNIUpdate3 = Convert.ToInt32(sa1[8]);
-                            this.RNIUpdate4 = Convert.ToInt32(sa1[9]);
+                            this.RNINode = saFields[2];
+                            this.RNIUser = saFields[3] == "\"\"" ? "" : saFields[3];
+                            this.RNIPassword = saFields[4] == "\"\"" ? "" : saFields[4];
+                            this.RNITimeout = Convert.ToInt32(saFields[5]);
+                            this.RNIUpdate1 = Convert.ToInt32(saFields[6]);
+                            this.RNIUpdate2 = Convert.ToInt32(saFields[7]);
+                            this.RNIUpdate3 = Convert.ToInt32(saFields[8]);
+                            this.RNIUpdate4 = Convert.ToInt32(saFields[9]);
                         }
 
                         // -r is read only when -a was present. The unsolicited process is read
                         // later in the loop, so its -r wins if both carry one.
-                        sArg1 = base.GetArgument("-r", this.Processes[i].Argument, oList).Trim();
+                        sReadRate = base.GetArgument("-r", this.Processes[i].Argument, oList).Trim();
 
-                        if (sArg1.Length > 0)
-                            this.UseDDSRate = Convert.ToInt32(sArg1);
+                        if (sReadRate.Length > 0)
+                            this.UseDDSRate = Convert.ToInt32(sReadRate);
                     }
                 }
                 else if (this.Processes[i].Executable.ToLower().Contains("cimio_rni_diop_unsol.exe"))
                 {
-                    sArg2 = base.GetArgument("-r", this.Processes[i].Argument, oList).Trim();
+                    sUnsolRate = base.GetArgument("-r", this.Processes[i].Argument, oList).Trim();
 
-                    if (sArg2.Length > 0)
-                        this.UseDDSRate = Convert.ToInt32(sArg2);
+                    if (sUnsolRate.Length > 0)
+                        this.UseDDSRate = Convert.ToInt32(sUnsolRate);
 
-                    sArg3 = base.GetArgument("-t1", this.Processes[i].Argument, oList).Trim();
+                    sMaxDDSTime = base.GetArgument("-t1", this.Processes[i].Argument, oList).Trim();
 
-                    if (sArg3.Length > 0)
-                        this.MaxDDSTime = Convert.ToInt32(sArg3);
+                    if (sMaxDDSTime.Length > 0)
+                        this.MaxDDSTime = Convert.ToInt32(sMaxDDSTime);
 
-                    sArg4 = base.GetArgument("-t2", this.Processes[i].Argument, oList).Trim();
+                    sMaxCIMIOTime = base.GetArgument("-t2", this.Processes[i].Argument, oList).Trim();
 
-                    if (sArg4.Length > 0)
-                        this.MaxCIMIOTime = Convert.ToInt32(sArg4);
+                    if (sMaxCIMIOTime.Length > 0)
+                        this.MaxCIMIOTime = Convert.ToInt32(sMaxCIMIOTime);
                 }
             }
         }

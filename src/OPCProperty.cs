@@ -218,7 +218,7 @@ namespace BelneLia.CIMIO.API
             [param: MarshalAs(UnmanagedType.U1)]
             set
             {
-                string oldVal;
+                string strValue;
                 RegistryKey key;
                 RegistryKey baseKey = null;
 
@@ -226,13 +226,13 @@ namespace BelneLia.CIMIO.API
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
                 if (value == true)
                 {
-                    oldVal = "TRUE";
+                    strValue = "TRUE";
                 }
                 else
                 {
-                    oldVal = "FALSE";
+                    strValue = "FALSE";
                 }
-                key.SetValue("IgnoreErrNoValidItems", oldVal);
+                key.SetValue("IgnoreErrNoValidItems", strValue);
             }
         }
 
@@ -262,7 +262,7 @@ namespace BelneLia.CIMIO.API
             [param: MarshalAs(UnmanagedType.U1)]
             set
             {
-                string oldVal;
+                string strValue;
                 RegistryKey key;
                 RegistryKey baseKey = null;
 
@@ -270,13 +270,13 @@ namespace BelneLia.CIMIO.API
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
                 if (value == true)
                 {
-                    oldVal = "TRUE";
+                    strValue = "TRUE";
                 }
                 else
                 {
-                    oldVal = "FALSE";
+                    strValue = "FALSE";
                 }
-                key.SetValue("OutputSuspectStatusValues", oldVal);
+                key.SetValue("OutputSuspectStatusValues", strValue);
             }
         }
 
@@ -306,7 +306,7 @@ namespace BelneLia.CIMIO.API
             [param: MarshalAs(UnmanagedType.U1)]
             set
             {
-                string oldVal;
+                string strValue;
                 RegistryKey key;
                 RegistryKey baseKey = null;
 
@@ -314,13 +314,13 @@ namespace BelneLia.CIMIO.API
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
                 if (value == true)
                 {
-                    oldVal = "TRUE";
+                    strValue = "TRUE";
                 }
                 else
                 {
-                    oldVal = "FALSE";
+                    strValue = "FALSE";
                 }
-                key.SetValue("OutputBadStatusValues", oldVal);
+                key.SetValue("OutputBadStatusValues", strValue);
             }
 
         }
@@ -351,7 +351,7 @@ namespace BelneLia.CIMIO.API
             [param: MarshalAs(UnmanagedType.U1)]
             set
             {
-                string oldVal;
+                string strValue;
                 RegistryKey key;
                 RegistryKey baseKey = null;
 
@@ -359,13 +359,13 @@ namespace BelneLia.CIMIO.API
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
                 if (value == true)
                 {
-                    oldVal = "TRUE";
+                    strValue = "TRUE";
                 }
                 else
                 {
-                    oldVal = "FALSE";
+                    strValue = "FALSE";
                 }
-                key.SetValue("SKIPPEDValuesHaveBadStatus", oldVal);
+                key.SetValue("SKIPPEDValuesHaveBadStatus", strValue);
             }
 
         }
@@ -457,7 +457,7 @@ namespace BelneLia.CIMIO.API
             [param: MarshalAs(UnmanagedType.U1)]
             set
             {
-                string oldVal;
+                string strValue;
                 RegistryKey key;
                 RegistryKey baseKey = null;
 
@@ -465,13 +465,13 @@ namespace BelneLia.CIMIO.API
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
                 if (value == true)
                 {
-                    oldVal = "TRUE";
+                    strValue = "TRUE";
                 }
                 else
                 {
-                    oldVal = "FALSE";
+                    strValue = "FALSE";
                 }
-                key.SetValue("UseInitialCacheRead", oldVal);
+                key.SetValue("UseInitialCacheRead", strValue);
             }
         }
 
@@ -501,7 +501,7 @@ namespace BelneLia.CIMIO.API
             [param: MarshalAs(UnmanagedType.U1)]
             set
             {
-                string oldVal;
+                string strValue;
                 RegistryKey key;
                 RegistryKey baseKey = null;
 
@@ -509,13 +509,13 @@ namespace BelneLia.CIMIO.API
                 key = baseKey.OpenSubKey(@"SOFTWARE\BelneLia\CIM-IO to OPC Interface", true);
                 if (value == true)
                 {
-                    oldVal = "TRUE";
+                    strValue = "TRUE";
                 }
                 else
                 {
-                    oldVal = "FALSE";
+                    strValue = "FALSE";
                 }
-                key.SetValue("UseSyncWrites", oldVal);
+                key.SetValue("UseSyncWrites", strValue);
             }
         }
 
@@ -561,9 +561,9 @@ namespace BelneLia.CIMIO.API
         {
             get
             {
-                string subKey;
+                string serverValueName;
                 int index;
-                string serverSubKey;
+                string delayValueName;
                 object oServer;
                 object oDelay;
                 RegistryKey key;
@@ -579,12 +579,12 @@ namespace BelneLia.CIMIO.API
                     // Only slots 1 through 7 are read.
                     for (index = 1; index <= 7; index++)
                     {
-                        subKey = Convert.ToString(index);
-                        serverSubKey = subKey;
-                        subKey = subKey + "DelayOPCServer";
-                        serverSubKey = serverSubKey + "Delay";
-                        oServer = key.GetValue(subKey);
-                        oDelay = key.GetValue(serverSubKey);
+                        serverValueName = Convert.ToString(index);
+                        delayValueName = serverValueName;
+                        serverValueName = serverValueName + "DelayOPCServer";
+                        delayValueName = delayValueName + "Delay";
+                        oServer = key.GetValue(serverValueName);
+                        oDelay = key.GetValue(delayValueName);
 
                         // The scan stops at the first slot whose server name is missing or empty,
                         // or whose delay value is missing. Later slots are not read, even if they
@@ -614,10 +614,10 @@ namespace BelneLia.CIMIO.API
             // from the array also disappears from the registry.
             set
             {
-                string subKey;
+                string serverValueName;
                 RegistryKey key;
                 int index;
-                string serverSubKey;
+                string delayValueName;
                 RegistryKey baseKey = null;
 
                 baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
@@ -629,17 +629,17 @@ namespace BelneLia.CIMIO.API
                     // would still pick up.
                     for (index = 1; index <= 7; index++)
                     {
-                        subKey = Convert.ToString(index);
-                        serverSubKey = subKey;
-                        subKey = subKey + "DelayOPCServer";
-                        serverSubKey = serverSubKey + "Delay";
-                        if (key.GetValue(subKey) != null)
+                        serverValueName = Convert.ToString(index);
+                        delayValueName = serverValueName;
+                        serverValueName = serverValueName + "DelayOPCServer";
+                        delayValueName = delayValueName + "Delay";
+                        if (key.GetValue(serverValueName) != null)
                         {
-                            key.DeleteValue(subKey);
+                            key.DeleteValue(serverValueName);
                         }
-                        if (key.GetValue(serverSubKey) != null)
+                        if (key.GetValue(delayValueName) != null)
                         {
-                            key.DeleteValue(serverSubKey);
+                            key.DeleteValue(delayValueName);
                         }
                     }
 
@@ -647,14 +647,14 @@ namespace BelneLia.CIMIO.API
                     // getter relies on. Array element i goes to slot i + 1.
                     for (index = 1; index <= value.Length; index++)
                     {
-                        subKey = Convert.ToString(index);
-                        serverSubKey = subKey;
-                        subKey = subKey + "DelayOPCServer";
-                        serverSubKey = serverSubKey + "Delay";
-                        key.SetValue(subKey, value[index - 1].Server);
+                        serverValueName = Convert.ToString(index);
+                        delayValueName = serverValueName;
+                        serverValueName = serverValueName + "DelayOPCServer";
+                        delayValueName = delayValueName + "Delay";
+                        key.SetValue(serverValueName, value[index - 1].Server);
                         // The delay is stored as REG_SZ text because the getter casts it to string
                         // and checks its length before parsing.
-                        key.SetValue(serverSubKey, Convert.ToString(value[index - 1].DelaySeconds), RegistryValueKind.String);
+                        key.SetValue(delayValueName, Convert.ToString(value[index - 1].DelaySeconds), RegistryValueKind.String);
                     }
                 }
             }
