@@ -637,7 +637,7 @@ namespace BelneLia.CIMIO.API
 
             // At least 17 fields are needed to reach the process count; fewer means the file is
             // rejected.
-            if (lines.Length < 17)
+            if (lines.Length < (int)CsdLayout.csd_ProcessFirst)
             {
                 throw new Exception("invalid CSD  stream");
             }

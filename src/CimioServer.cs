@@ -408,7 +408,7 @@ namespace BelneLia.CIMIO.API
                         }
 
                         // Timeout Default for Allow infinity option
-                        if (int.TryParse(args[i], out tempInt) && tempInt > 3)
+                        if (int.TryParse(args[i], out tempInt) && tempInt > SC_Timeout_DEFAULT())
                         {
                             this.SC_Timeout = args[i];
                             continue;
@@ -519,7 +519,7 @@ namespace BelneLia.CIMIO.API
                         }
 
                         // Timeout Default for Allow infinity option
-                        if (int.TryParse(args[i], out tempInt) && tempInt > 3)
+                        if (int.TryParse(args[i], out tempInt) && tempInt > ST_Timeout_DEFAULT())
                         {
                             this.ST_Timeout = args[i];
                             i = i + 1;
