@@ -298,8 +298,8 @@ public class CimioChip : CimioServer
 
     /// <summary>
     /// Keeps at most the last 11 characters of DLGPService before adding "READ", capping the result
-    /// at 15 characters. For example, "CIMIOCHIPSERVICE1" (17) becomes "PSERVICE1" plus its tail,
-    /// i.e. "IPSERVICE1"-style 11 chars + "READ". A null DLGPService throws.
+    /// at 15 characters. For example, "CIMIOCHIPSERVICE1" (17) becomes "HIPSERVICE1READ". A null
+    /// DLGPService throws.
     /// </summary>
     private string GetDIOPReadService()
     {

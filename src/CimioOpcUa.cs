@@ -321,7 +321,7 @@ namespace BelneLia.CIMIO.API
             string[] splitChar;
             EndpointConfig endpoint = null;
             string[] uriArray;
-            string temp = null;
+            string policyUri = null;
 
             servers = new List<OpcUaServer>();
             serverStrings = CimioApi.GetOpcUaServer(node);
@@ -358,29 +358,26 @@ namespace BelneLia.CIMIO.API
                                 {
                                     continue;
                                 }
+                                endpoint = new EndpointConfig();
+                                endpoint.EndpointPath = uriArray[1];
+                                policyUri = uriArray[2];
+                                endpoint.SecurityPolicy = policyUri.Substring(policyUri.IndexOf("#") + 1, policyUri.Length - policyUri.IndexOf("#") - 1);
+                                server.Endpoints.Add(endpoint);
+
+                                // The mode is matched ignoring case. Any value other than None
+                                // or Sign, including an unexpected one, becomes
+                                // SignAndEncrypt.
+                                if (String.Compare("None", uriArray[3], true) == 0)
                                 {
-                                    endpoint = new EndpointConfig();
-                                    endpoint.EndpointPath = uriArray[1];
-                                    temp = uriArray[2];
-                                    endpoint.SecurityPolicy = temp.Substring(temp.IndexOf("#") + 1, temp.Length - temp.IndexOf("#") - 1);
-                                    server.Endpoints.Add(endpoint);
-
-                                    // The mode is matched ignoring case. Any value other than None
-                                    // or Sign, including an unexpected one, becomes
-                                    // SignAndEncrypt.
-                                    if (String.Compare("None", uriArray[3], true) == 0)
-                                    {
-                                        endpoint.SecureMode = OpcUaSecureMode.SecureModeNone;
-                                    }
-                                    else if (String.Compare("Sign", uriArray[3], true) == 0)
-                                    {
-                                        endpoint.SecureMode = OpcUaSecureMode.SecureModeSign;
-                                    }
-                                    else
-                                    {
-                                        endpoint.SecureMode = OpcUaSecureMode.SecureModeSignAndEncrypt;
-                                    }
-
+                                    endpoint.SecureMode = OpcUaSecureMode.SecureModeNone;
+                                }
+                                else if (String.Compare("Sign", uriArray[3], true) == 0)
+                                {
+                                    endpoint.SecureMode = OpcUaSecureMode.SecureModeSign;
+                                }
+                                else
+                                {
+                                    endpoint.SecureMode = OpcUaSecureMode.SecureModeSignAndEncrypt;
                                 }
                             }
 
@@ -517,21 +514,15 @@ namespace BelneLia.CIMIO.API
                     // first and wins over the others if more than one appears.
                     if (timeOrigin.IndexOf("OpcUaServer") >= 0)
                     {
-                        {
-                            this.OpcUaTimeOrigin = TimestampSource.OpcUaServer;
-                        }
+                        this.OpcUaTimeOrigin = TimestampSource.OpcUaServer;
                     }
                     else if (timeOrigin.IndexOf("Device") >= 0)
                     {
-                        {
-                            this.OpcUaTimeOrigin = TimestampSource.Device;
-                        }
+                        this.OpcUaTimeOrigin = TimestampSource.Device;
                     }
                     else if (timeOrigin.IndexOf("InfoPlus21") >= 0)
                     {
-                        {
-                            this.OpcUaTimeOrigin = TimestampSource.InfoPlus21;
-                        }
+                        this.OpcUaTimeOrigin = TimestampSource.InfoPlus21;
                     }
                     else
                     {
