@@ -4,7 +4,7 @@ using Xunit;
 namespace BelneLia.CIMIO.API.Tests
 {
     /// <summary>
-    /// Jobs 9 to 11: what a node offers, as its stand-ins are told it.
+    /// What a node offers, as its stand-ins are told it.
     /// </summary>
     public class BrowseTests
     {

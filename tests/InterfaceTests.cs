@@ -5,8 +5,8 @@ using Xunit;
 namespace BelneLia.CIMIO.API.Tests
 {
     /// <summary>
-    /// Jobs 1 to 3: an interface's processes and command lines, reading its settings back from
-    /// them, and the store-and-forward command lines.
+    /// An interface's processes and command lines, reading its settings back from them, and the
+    /// store-and-forward command lines.
     /// </summary>
     public class InterfaceTests : RuntimeTest
     {

@@ -5,7 +5,7 @@ using Xunit;
 namespace BelneLia.CIMIO.API.Tests
 {
     /// <summary>
-    /// Job 7: logical devices, plain and redundant.
+    /// Logical devices, plain and redundant.
     /// </summary>
     public class LogicalDeviceTests : RuntimeTest
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace BelneLia.CIMIO.API.Tests
 {
     /// <summary>
-    /// Jobs 12 and 13: the runtime's settings and the OPC interface's settings in the registry.
+    /// The runtime's settings and the OPC interface's settings in the registry.
     /// </summary>
     public class RegistrySettingsTests : RuntimeTest
     {

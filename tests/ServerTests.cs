@@ -7,8 +7,8 @@ using Xunit;
 namespace BelneLia.CIMIO.API.Tests
 {
     /// <summary>
-    /// Jobs 4, 5, 6 and 8: server names, servers in the CSD files with their run state, put
-    /// permissions and service ports.
+    /// Server names, servers in the CSD files with their run state, put permissions and service
+    /// ports.
     /// </summary>
     public class ServerTests : RuntimeTest
     {
